@@ -1,0 +1,47 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.SceneManagement;
+
+public class BeforeButtonManager : MonoBehaviour
+{
+    public string defaultSceneName;
+    string gotoSceneName;
+
+    // Use this for initialization
+    void Start()
+    {
+        // Only an empty name falls back to "03_menu"; a null name stays null.
+        gotoSceneName = string.Empty.Equals(defaultSceneName) ? "03_menu" : defaultSceneName;
+    }
+    public void BeforeButton_OnClick()
+    {
+        if ("13_miniGame".Equals(SceneManager.GetActiveScene().name) == true)
+        {
+            GameObject.Find("Camera2D Pixel (720p)").GetComponent<Camera>().enabled = true;
+            // The fade below starts at once and does not wait for this update.
+            StartCoroutine("UpdateStar");
+        }
+        FadeManager.Instance.LoadLevel(gotoSceneName, 0.3f);
+    }
+    /// <summary>
+    /// A value set before Start runs is overwritten there.
+    /// </summary>
+    public void SetGotoSceneName(string value)
+    {
+        this.gotoSceneName = value;
+    }
+
+    /**
+     *
+     * private method
+     * 
+     */
+    /*===========================================================================*/
+    /// <summary>
+    /// ミニゲーム終了時にスターを更新する
+    /// </summary>
+    IEnumerator UpdateStar()
+    {
+        yield return StartCoroutine(DBAccessManager.Instance.UpdateUserData());
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ButtonManager : MonoBehaviour
+{
+    public string _buttonName;
+
+    public void ExitButton_OnClick()
+    {
+        GameInfo.ActiveStore = 0;
+
+        // Restore overlay rendering and show the player canvas before returning to the menu.
+        GameObject.Find("Canvas").GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
+        GameObject.Find("PlayerCanvas").GetComponent<Canvas>().enabled = true;
+
+        SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("return");
+        FadeManager.Instance.LoadLevel("03_menu", 0.3f);
+    }
+}
