@@ -19,6 +19,8 @@ public class Initialize_01_datacheck : MonoBehaviour
         assetBundle = GameObject.Find("AssetBundle");
         // ユーザーIDを取得する
         userId = SaveData.GetInt("UserId", 0);
+        // 保存された衣装(なければ初期衣装)
+        GameInfo.BackupEquipData = SaveData.GetClass<EquipData>(SaveKey.EquipData, new EquipData());
         // Zero means no stored user id, so the data check box is shown.
         if (userId == 0)
         {

@@ -34,7 +34,7 @@ public class UnityAdsScript : MonoBehaviour
             // "PresentBtnUityAds" must exist here.
             GameObject CanvasUi = GameObject.Find("Canvas");
             CanvasUi.transform.Find("PresentBtnUityAds").gameObject.SetActive(false);
-            GameInfo.UserData.showAdButtonOK = false;
+            GameInfo.UserData.showUnityAdButtonOK = false;
         }
     }
 

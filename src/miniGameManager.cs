@@ -11,7 +11,7 @@ using TMPro;
 public class miniGameManager : MonoBehaviour
 {
     /// <summary>
-    /// Shown here only as a public static flag.
+    /// Set by the flip button; FlipperScript clears it after one push.
     /// </summary>
     public static bool FlipForce = true;
     private List<ItemData> PrizeItemList;
@@ -100,7 +100,12 @@ public class miniGameManager : MonoBehaviour
 
         yield return StartCoroutine("GetPrizeItemList");
         // ObtainedItem returns true only when the last item checked is owned, which means every
-        // prize candidate is owned. In that case 3000 gems are offered in place of an item.
+        // prize candidate is owned. Then another item type, drawn by weight, is tried until an
+        // unowned item is found; once no type is left, 3000 gems are offered in place of an item.
+        while (ObtainedItem(PrizeItemList) && pData.PrizeList.Count > 0)
+        {
+            yield return StartCoroutine("GetCorrectItem", PrizeItemList);
+        }
         if (ObtainedItem(PrizeItemList)) {
             if (pData.PrizeList.Count <= 0)
             {
@@ -254,6 +259,26 @@ public class miniGameManager : MonoBehaviour
             // Caching the prize keeps the same item on offer the next time the mini game opens.
             GameInfo.Prize_cache = PrizeData;
         
+    }
+
+    /// <summary>
+    /// スタートボタンが押された時：スターを1つ使い、ダミープレイヤーの位置にボールを出す
+    /// </summary>
+    public void StartButton_OnClick()
+    {
+        GameInfo.UserData.StarCount--;
+        GameObject.Find("Canvas").transform.Find("StartButton").gameObject.SetActive(false);
+        GameObject dummyPlayer = GameObject.Find("DummyPlayer");
+        Instantiate((GameObject)Resources.Load("Prefabs/Ball"), dummyPlayer.transform.position, Quaternion.identity);
+        dummyPlayer.SetActive(false);
+    }
+
+    /// <summary>
+    /// フリップボタンが押された時：次にフリッパーを離れるボールを1回押す
+    /// </summary>
+    public void FlipButton_OnClick()
+    {
+        FlipForce = true;
     }
 
     /// <summary>
