@@ -36,7 +36,6 @@ public abstract class GameTest : IDisposable
     {
         Scenes.ServerUrl = Server.Url;
         Restart();
-        Scenes.MessageBox();
     }
 
     public void Dispose()
@@ -51,6 +50,7 @@ public abstract class GameTest : IDisposable
         Engine.Reset(Data);
         foreach (var (field, value) in initial)
             field.SetValue(null, value is Array a ? a.Clone() : value is IList l ? Activator.CreateInstance(l.GetType(), l) : value);
+        Scenes.MessageBox();
     }
 
     /// <summary>The game's static fields as the program starts them.</summary>
@@ -69,6 +69,24 @@ public abstract class GameTest : IDisposable
     protected static void Until(Func<bool> condition, int frames = 500) => Assert.True(Engine.RunUntil(condition, frames));
     protected static string Scene => SceneManager.GetActiveScene().name;
     protected static GameObject Find(string path) => GameObject.Find(path);
+
+    /// <summary>Starts the game from 00_splash, the host building each scene, until the menu has started.</summary>
+    protected static void StartGame()
+    {
+        SceneManager.sceneLoaded += (scene, mode) => Scenes.Build(scene.name);
+        SceneManager.LoadScene("00_splash");
+        Until(() => Scene == "01_datacheck");
+        Frames(2);
+        DataCheckShown = Find("Canvas").transform.Find("DataCheckBox").gameObject.activeSelf;
+        Until(() => Scene == "02_title");
+        Frames();
+        BuildVer = Find("Canvas/MainTitle/BuildVer").GetComponent<Text>().text;
+        Until(() => Scene == "03_menu" && Find("PlayerCanvas/STAR") != null, 1000);
+        Frames();
+    }
+
+    protected static bool DataCheckShown;
+    protected static string BuildVer;
 
     /// <summary>The managers of 00_splash and 01_datacheck, with the asset bundle downloaded.</summary>
     protected static void Managers()
