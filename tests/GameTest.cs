@@ -85,6 +85,14 @@ public abstract class GameTest : IDisposable
         Frames();
     }
 
+    /// <summary>The game started and the login bonus message closed.</summary>
+    protected static MenuButtonManager StartMenu()
+    {
+        StartGame();
+        if (Box() != null) Answer("OKButton");
+        return Find("Canvas/MenuButtons").GetComponent<MenuButtonManager>();
+    }
+
     protected static bool DataCheckShown;
     protected static string BuildVer;
 
