@@ -100,7 +100,9 @@ public abstract class GameTest : IDisposable
     protected static void Managers()
     {
         Scenes.Build("00_splash");
-        Engine.Roots.First(r => r.name == "Initialize").SetActive(false);
+        var splash = Engine.Roots.First(r => r.name == "Initialize");
+        splash.SetActive(false);
+        splash.name = "Splash";
         Obj("AssetBundle").SetActive(false);
         Obj("AssetBundle").AddComponent<AssetBundleManager>().AssetBundleUrl = Scenes.ServerUrl;
         Obj("AssetBundle").SetActive(true);
