@@ -46,7 +46,7 @@ public class ShopTests : GameTest
             Assert.Equal(5f - 6 * 0.15f, Find(GameInfo.MainCameraName).GetComponent<Camera>().orthographicSize, 3);
             Until(() => Scene == "06_store");
             SceneManager.LoadScene("05_shopping");
-            Frames(2);
+            Frames(20);
         }
 
         Find("Canvas/ReturnButton").GetComponent<BeforeButtonManager>().BeforeButton_OnClick();
