@@ -456,9 +456,9 @@ namespace UnityEngine
             var map = new Dictionary<object, object>();
             var copy = CopyTree(src, map);
             copy.name = src.name + "(Clone)";
-            if (position.HasValue) copy.transform.localPosition = position.Value;
             foreach (var pair in map.Where(p => p.Key is Component).ToList())
                 CopyFields((Component)pair.Key, (Component)pair.Value, map);
+            if (position.HasValue) copy.transform.localPosition = position.Value;
             if (copy.activeInHierarchy) Wake(copy);
             return copy;
         }
