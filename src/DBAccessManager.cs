@@ -66,12 +66,13 @@ public class DBAccessManager : SingletonMonoBehaviour<DBAccessManager>
     }
 
     /// <summary>
-    /// 今日のログインボーナスを受け取ったことを登録する
+    /// 今日のログインボーナスを受け取ったことを、ボーナス分のユーザデータと一緒に登録する
     /// </summary>
     public IEnumerator UpdateLoginFlg(int userId)
     {
         WWWForm form = new WWWForm();
         form.AddField("UserId", userId);
+        form.AddField("UserData", JsonUtility.ToJson(GameInfo.UserData));
         yield return Request("user/login", form);
     }
     #endregion

@@ -46,6 +46,7 @@ public class StartTests : GameTest
         Restart();
         StartGame();
         Assert.True(GameInfo.UserData.LoginFlg);
+        Assert.Equal(10, GameInfo.UserData.StarCount);
         Assert.Null(Box());
     }
 

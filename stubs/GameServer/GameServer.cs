@@ -165,14 +165,12 @@ namespace GameServerStandIn
                 case "user/get":
                     return Current(FindUser(Int("UserId")));
                 case "user/update":
+                case "user/login":
                     var posted = JsonSerializer.Deserialize<User>(form["UserData"], json);
                     var stored = FindUser(posted.UserId);
-                    posted.LoginDate = posted.LoginFlg ? Today : stored.LoginDate;
+                    posted.LoginDate = posted.LoginFlg || path == "user/login" ? Today : stored.LoginDate;
                     posted.UpdateDate = Today;
                     Users[Users.IndexOf(stored)] = posted;
-                    return "ok";
-                case "user/login":
-                    FindUser(Int("UserId")).LoginDate = Today;
                     return "ok";
                 case "dirtyword":
                     return DirtyWords.Select(w => new Dictionary<string, string> { ["Keyword"] = w }).ToList();
