@@ -68,7 +68,7 @@ public class DressUpTests : GameTest
         Frames(10);
         Assert.Equal(0, Content.childCount);
         Until(() => Content.childCount == 2);
-        var node = Content.GetChild(1).Find("NodeImage");
+        var node = Content.Cast<Transform>().ElementAt(1).Find("NodeImage");
         Assert.Equal("icon_hair0002", node.GetComponent<Image>().sprite.name);
         Assert.Equal("hair|0002", node.GetComponent<DressUpButtonManager>().buttonName);
         Frames();

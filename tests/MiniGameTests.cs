@@ -16,6 +16,7 @@ public class MiniGameTests : GameTest
     {
         Managers();
         Player();
+        GameInfo.BackupEquipData.EquipHair = "0002";
         GameInfo.UserData.StarCount = 2;
         Server.Possessions.AddRange(owned.Select(i => new Possession { UserId = GameInfo.UserData.UserId, ItemType = i.ItemType, ItemId = i.ItemId }));
         Run(DBAccessManager.Instance.GetPossesionItemList(GameInfo.UserData.UserId));
@@ -29,6 +30,7 @@ public class MiniGameTests : GameTest
             if (s.name != "13_miniGame") return;
             Scenes.Character();
             Scenes.PlayerCanvas();
+            Add<AdfurikunUtility>("AdfurikunUtility");
             Add<RawImage>("Canvas/Items/PrizeMount/Prize");
             Add<RawImage>("Canvas/Items/PrizeMount/JewelImage");
             Add<TextMeshProUGUI>("Canvas/Items/PrizeMount/JewelImage/JewelText");
@@ -62,6 +64,8 @@ public class MiniGameTests : GameTest
     public void J14_PlayARoundForJewelsAndThePrize()
     {
         MiniGame();
+        Assert.Contains("AdfurikunUtility.hideBannerAd 0", Debug.Messages);
+        Assert.Equal("hair0002", Find(GameInfo.MainCharacterName + "/hair").GetComponent<SpriteRenderer>().sprite.name);
         var prize = GameInfo.Prize_cache;
         Assert.Contains(Server.Prizes, p => p.ItemType == prize.ItemType && p.ItemId == prize.ItemId);
         Assert.Equal("It's a per-item！", BoxText("PrizeSelectBox(Clone)"));

@@ -91,12 +91,12 @@ public class ShopTests : GameTest
         Assert.Equal(scale, Find(GameInfo.MainCharacterName).transform.parent.localScale.x);
         Assert.Equal(Server.Lineups[type].Count, content.childCount);
 
-        var first = content.GetChild(0);
+        var first = content.Cast<Transform>().ElementAt(0);
         var expected = Server.Lineups[type][0];
         Assert.Equal("icon_" + expected.ItemType + expected.ItemId, first.Find("IconImage").GetComponent<Image>().sprite.name);
         Assert.Equal(expected.Price.ToString("#,0"), first.Find("PricePlate/PriceText").GetComponent<Text>().text);
         Assert.Equal(expected.ItemId == "0002", !first.Find("SoldOutFilter").gameObject.activeSelf);
-        Assert.Equal(expected.ItemId != "0002", !content.GetChild(1).Find("SoldOutFilter").gameObject.activeSelf);
+        Assert.Equal(expected.ItemId != "0002", !content.Cast<Transform>().ElementAt(1).Find("SoldOutFilter").gameObject.activeSelf);
         var copies = content.Cast<Transform>().SelectMany(t => new[] { t.Find("IconImage"), t.Find("SoldOutFilter") })
             .Select(t => t.GetComponent<StoreButtonManager>().itemData).ToList();
         Assert.Equal(copies.Count, copies.Distinct().Count());

@@ -144,7 +144,6 @@ namespace UnityEngine
         public Transform parent { get => parent_; set => SetParent(value); }
         public int childCount => children.Count;
         public Transform root => parent_ == null ? this : parent_.root;
-        public Transform GetChild(int index) => children[index];
 
         public Vector3 localEulerAngles
         {

@@ -121,8 +121,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float mass = 1f;
-        public void AddForce(Vector2 force) => velocity = velocity + force / mass;
+        public void AddForce(Vector2 force) => velocity = velocity + force;
     }
 
     public partial class Behaviour
@@ -192,7 +191,7 @@ namespace DG.Tweening
     // Stand-in for DOTween: local moves eased over the engine's frames.
     using UnityEngine;
 
-    public enum Ease { Linear, OutQuad, OutBounce }
+    public enum Ease { OutQuad, OutBounce }
 
     public class Tweener
     {
@@ -203,7 +202,6 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.Linear: return t;
                 case Ease.OutBounce:
                     if (t < 1 / 2.75f) return 7.5625f * t * t;
                     if (t < 2 / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }

@@ -125,7 +125,7 @@ namespace UnityEngine
     }
 
     /// <summary>One real HTTP request, made when the object is created; done at once.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -155,7 +155,6 @@ namespace UnityEngine
         }
 
         public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
-        public void Dispose() { }
     }
 }
 
