@@ -38,8 +38,9 @@ public static class Program
             Console.WriteLine("The menu did not start; scene " + SceneManager.GetActiveScene().name);
             return 1;
         }
-        Console.WriteLine("Menu: player " + GameInfo.UserData.UserId + ", stars " + GameInfo.UserData.StarCount
-            + ", login bonus taken " + GameInfo.UserData.LoginFlg);
+        GameObject message = GameObject.Find("MessageBox(Clone)/Message/Text");
+        Console.WriteLine("Menu: player " + GameInfo.UserData.UserId + ", stars " + GameInfo.UserData.StarCount + ", "
+            + (message != null ? "message \"" + message.GetComponent<UnityEngine.UI.Text>().text + "\"" : "no login bonus message"));
         return 0;
     }
 }
