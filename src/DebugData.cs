@@ -56,7 +56,7 @@ public class DebugData : MonoBehaviour
 
     public void ResetLoginBonus()
     {
-        PlayerPrefs.SetInt("LoginBonus", 0);
+        GameInfo.UserData.LoginFlg = false;
     }
 
     public void ResetStudyLevel()

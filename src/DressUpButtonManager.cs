@@ -114,11 +114,10 @@ public class DressUpButtonManager : MonoBehaviour
 		{
 			// 決める時
 			case "decide":
-				// Eye is not compared here, although BeforeButton_OnClick compares it. When
-				// nothing else has changed, no dialog is shown.
 				if(GameInfo.EquipData.EquipHair.Equals(GameInfo.BackupEquipData.EquipHair) &&
                     GameInfo.EquipData.EquipTops.Equals(GameInfo.BackupEquipData.EquipTops) && 
                     GameInfo.EquipData.EquipBottoms.Equals(GameInfo.BackupEquipData.EquipBottoms) && 
+                    GameInfo.EquipData.EquipEye.Equals(GameInfo.BackupEquipData.EquipEye) && 
                     GameInfo.EquipData.EquipSocks.Equals(GameInfo.BackupEquipData.EquipSocks) && 
                     GameInfo.EquipData.EquipAccesary1.Equals(GameInfo.BackupEquipData.EquipAccesary1) && 
                     GameInfo.EquipData.EquipShoes.Equals(GameInfo.BackupEquipData.EquipShoes))
@@ -134,7 +133,6 @@ public class DressUpButtonManager : MonoBehaviour
                 // Closing the item list resets the label to "decide" and clears ButtonPressFlg, so
                 // the part buttons work again.
                 mode.text = "decide";
-                DressUpManager.Canvas.Find ("DecideReturnButton").gameObject.SetActive(false);
                 DressUpManager.Canvas.Find ("ItemList").GetComponent<ItemListManager> ().DeleteItemList ();
                 DressUpManager.ButtonPressFlg = false;
 			break;

@@ -277,9 +277,8 @@ public class GameInfo : SingletonMonoBehaviour<GameInfo>
     public static void DestoryDummyCamera(bool visible)
     {
         Destroy(GameObject.Find("DummyCamera"));
-        // Find ignores inactive objects, so after a call with visible false a second call finds
-        // nothing and fails on SetActive.
-        GameObject character = GameObject.Find(MainCharacterName);
+        // Find ignores inactive objects, so a hidden character is reached through the camera.
+        GameObject character = GameObject.Find(MainCameraName).transform.Find("View/mycharacter_Control/mycharacter").gameObject;
         character.SetActive(visible);
         // Resets the parent to fixed values whatever earlier code set; the z scale of 0 flattens
         // it along z.

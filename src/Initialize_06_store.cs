@@ -38,6 +38,9 @@ public class Initialize_06_store : MonoBehaviour
         // Static, so it is reset on every entry to the scene.
         ButtonPressFlg = false;
 
+        // キャラを再表示（Awakeで隠したので、カメラから探す）
+        GameObject.Find("Camera2D Pixel (720p)").transform.Find("View/mycharacter_Control/mycharacter").gameObject.SetActive(true);
+
         // 選択したストア
         GameObject.Find("Camera2D Pixel (720p)").transform.localPosition = new Vector3((GameInfo.ActiveStore - 1) * 10, 0, -10);
 
@@ -55,9 +58,6 @@ public class Initialize_06_store : MonoBehaviour
             GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter").transform.parent.localScale = new Vector3(0.005f, 0.005f, 0.0f);
             GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter").transform.parent.localPosition = new Vector3(-1.1f, -0.5f, 0.0f);
         }
-
-        // キャラを再表示
-        GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter").SetActive(true);
 
         // マイキャラの見え方を変える
         GameObject.Find("Camera2D Pixel (720p)").GetComponent<Camera>().orthographicSize = 5.0f;

@@ -312,9 +312,9 @@ public class StageButtonManager : MonoBehaviour
             // frame.
             msgBox.GetComponent<MessageBoxManager>().Initialize_OK("さんかをとりけしました。\n\nいいねのかずの\nジュエルをゲットしたよ", new UnityEngine.Events.UnityAction(AfterEntry));
 
-            // Each like is worth 100 jewels, so 7 likes give 700. The total is added to memory
-            // only; nothing here saves it.
+            // Each like is worth 100 jewels, so 7 likes give 700. The total is saved on the server.
             GameInfo.UserData.Juwel += reward * 100;
+            yield return StartCoroutine(SingletonMonoBehaviour<DBAccessManager>.Instance.UpdateUserData());
         }
         else
         {

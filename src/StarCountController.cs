@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Mirrors GameInfo.UserData.StarCount into a text label and plays a pickup animation whenever the
-/// count changes.
+/// Mirrors GameInfo.UserData.StarCount into a text label, plays a pickup animation and saves the
+/// user data whenever the count changes.
 /// </summary>
 public class StarCountController : MonoBehaviour
 {
@@ -56,6 +56,7 @@ public class StarCountController : MonoBehaviour
                     // The animation plays after the text changes, so the new count shows while it
                     // runs.
                     anim.Play();
+                    StartCoroutine("UpdateStar");
                 }
             }
             else

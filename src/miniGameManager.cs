@@ -113,6 +113,7 @@ public class miniGameManager : MonoBehaviour
                 GameObject.Find("Canvas").transform.Find("Items/PrizeMount/JewelImage").GetComponent<RawImage>().enabled = true;
                 GameObject.Find("Canvas").transform.Find("Items/PrizeMount/JewelImage/JewelText").GetComponent<TextMeshProUGUI>().enabled = true;
                 GameObject.Find("FieldObjects").transform.Find("goals/Jackpot").GetComponent<Text>().text = (3000).ToString();
+                GameObject.Find("Canvas").transform.Find("bgFilter").GetComponent<Image>().enabled = false;
             }         
         }
         else
@@ -266,6 +267,14 @@ public class miniGameManager : MonoBehaviour
     /// </summary>
     public void StartButton_OnClick()
     {
+        // スターが無い時はラウンドを始めず、ミニゲームを終える
+        if (GameInfo.UserData.StarCount <= 0)
+        {
+            GameObject msgBox = Instantiate((GameObject)Resources.Load("Prefabs/MessageBox"));
+
+            msgBox.GetComponent<MessageBoxManager>().Initialize_OK("★ has become 0.\nSee you!", GameObject.Find("PlayerCanvas").transform.Find("ReturnButton").GetComponent<BeforeButtonManager>().BeforeButton_OnClick);
+            return;
+        }
         GameInfo.UserData.StarCount--;
         GameObject.Find("Canvas").transform.Find("StartButton").gameObject.SetActive(false);
         GameObject dummyPlayer = GameObject.Find("DummyPlayer");

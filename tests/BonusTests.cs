@@ -74,6 +74,7 @@ public class BonusTests : GameTest
             Assert.False(Find("Canvas").transform.Find("PresentBoardUnityAds").gameObject.activeSelf);
             Frames(3);
             Assert.Equal(stars, GameInfo.UserData.StarCount);
+            Assert.Equal(stars, Server.Users.Single(u => u.UserId == GameInfo.UserData.UserId).StarCount);
             Assert.Equal(message, BoxText());
             Assert.Equal(message == null ? 0 : 1, Engine.Roots.Count(r => r.name == "MessageBox(Clone)"));
             if (message != null) Answer("OKButton");
@@ -99,7 +100,7 @@ public class MessageBoxTests : GameTest
         string ran = string.Empty;
         var box = Object.Instantiate((GameObject)Resources.Load("Prefabs/MessageBox")).GetComponent<MessageBoxManager>();
         box.Initialize_YesNo("よろしいですか？", () => ran += "yes", () => ran += "no");
-        Assert.False(Find("MessageBox(Clone)/Message/OKButton").activeSelf);
+        Assert.False(FindAny("MessageBox(Clone)/Message/OKButton").activeSelf);
         Answer(button);
         Assert.Equal(expected, ran);
         Assert.Null(Find("MessageBox(Clone)"));

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -10,9 +11,11 @@ public class DecorationTests : GameTest
     [Fact]
     public void J18_HudShowsNameLevelBarAndAnimatedStars()
     {
-        GameInfo.UserData = new UserData { UserName = "ゆい", StudyLevel = 2, StudyPoint = 35, StarCount = 1200 };
+        Managers();
+        Player();
+        (GameInfo.UserData.UserName, GameInfo.UserData.StudyLevel, GameInfo.UserData.StudyPoint, GameInfo.UserData.StarCount) = ("ゆい", 2, 35, 1200);
         Scenes.PlayerCanvas();
-        Find("PlayerCanvas/STAR").SetActive(true);
+        FindAny("PlayerCanvas/STAR").SetActive(true);
         Frames();
         Assert.Equal("ゆい", Find("PlayerCanvas/Status/PlayerName").GetComponent<Text>().text);
         Assert.Equal("2", Find("PlayerCanvas/Status/LevelFrame/Level").GetComponent<Text>().text);
@@ -24,6 +27,7 @@ public class DecorationTests : GameTest
         Frames();
         Assert.Equal("1,210", Find("PlayerCanvas/STAR/STARText").GetComponent<Text>().text);
         Assert.True(Find("PlayerCanvas/STAR/STARTImage").GetComponent<Animation>().isPlaying);
+        Assert.Equal(1210, Server.Users.Single(u => u.UserId == GameInfo.UserData.UserId).StarCount);
 
         // From level 99 the bar runs from 50000 + level × 10 over level × 10 points.
         GameInfo.UserData.StudyLevel = 100;

@@ -53,7 +53,7 @@ public class DressUpTests : GameTest
         Frames(2);
     }
 
-    static DressUpButtonManager Button(string path) => Find(path).GetComponent<DressUpButtonManager>();
+    static DressUpButtonManager Button(string path) => FindAny(path).GetComponent<DressUpButtonManager>();
     static string Sprite(string part) => Find(GameInfo.MainCharacterName + "/" + part).GetComponent<SpriteRenderer>().sprite.name;
     static Transform Content => Find("Canvas/ItemList/Viewport/Content").transform;
 
@@ -61,7 +61,7 @@ public class DressUpTests : GameTest
     public void J8_PickAnOwnedItemAndSaveTheOutfit()
     {
         DressUpScene();
-        Assert.False(Find("PlayerCanvas/STAR/ChargesButton").activeSelf);
+        Assert.False(FindAny("PlayerCanvas/STAR/ChargesButton").activeSelf);
         Assert.Equal(0f, Find(GameInfo.MainCharacterName).GetComponent<Animator>().speed);
 
         Button("Canvas/PartsButtons/Hair").ItemPartsButton_OnClick();
@@ -85,6 +85,7 @@ public class DressUpTests : GameTest
         Until(() => Content.childCount == 0);
         Frames();
         Assert.All(PartButtons, p => Assert.True(Find("Canvas/PartsButtons/" + p).GetComponent<Button>().enabled));
+        Assert.Equal("decide", Find("Canvas/DecideReturnButton/ButtonMode").GetComponent<Text>().text);
 
         decide.DecideReturnButton_OnClick();
         Assert.Equal("このコーデで\nいいですか？", BoxText());
@@ -130,6 +131,9 @@ public class DressUpTests : GameTest
     {
         DressUpScene();
         GameInfo.EquipData.EquipEye = "0002";
+        Button("Canvas/DecideReturnButton").DecideReturnButton_OnClick();
+        Assert.Equal("このコーデで\nいいですか？", BoxText());
+        Answer("NoButton");
         Button("Canvas/DecideReturnButton").BeforeButton_OnClick();
         Assert.Equal("このコーデで\nいいですか？", BoxText());
         Answer("NoButton");

@@ -70,6 +70,13 @@ public abstract class GameTest : IDisposable
     protected static string Scene => SceneManager.GetActiveScene().name;
     protected static GameObject Find(string path) => GameObject.Find(path);
 
+    /// <summary>An object at path, active or hidden, under an active root (Find sees active objects only).</summary>
+    protected static GameObject FindAny(string path)
+    {
+        int slash = path.IndexOf('/');
+        return Find(path[..slash]).transform.Find(path[(slash + 1)..])?.gameObject;
+    }
+
     /// <summary>Starts the game from 00_splash, the host building each scene, until the menu has started.</summary>
     protected static void StartGame()
     {

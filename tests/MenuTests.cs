@@ -36,17 +36,17 @@ public class MenuTests : GameTest
         Assert.True(bgm.isPlaying);
         menu.SettingButton_OnClick();
         Assert.True(Find("Canvas/SettingBoard").activeSelf);
-        Assert.False(Find(GameInfo.MainCharacterName).activeSelf);
-        Assert.False(Find(icons + "mute").activeSelf);
+        Assert.False(FindAny(GameInfo.MainCharacterName).activeSelf);
+        Assert.False(FindAny(icons + "mute").activeSelf);
 
         menu.SoundButton_OnClick();
         Assert.False(bgm.isPlaying);
-        Assert.True(Find(icons + "mute").activeSelf);
-        Assert.False(Find(icons + "default").activeSelf);
+        Assert.True(FindAny(icons + "mute").activeSelf);
+        Assert.False(FindAny(icons + "default").activeSelf);
         menu.SoundButton_OnClick();
         Assert.True(bgm.isPlaying);
         Assert.Equal("menu", bgm.clip.name);
-        Assert.True(Find(icons + "default").activeSelf);
+        Assert.True(FindAny(icons + "default").activeSelf);
         menu.SoundButton_OnClick();
 
         menu.SettingButtonClose_OnClick();
@@ -95,7 +95,7 @@ public class MenuTests : GameTest
         Assert.Equal("ゆい", Server.Users.Single(u => u.UserId == GameInfo.UserData.UserId).UserName);
         Assert.Equal("ゆい", Find("PlayerCanvas/Status/PlayerName").GetComponent<Text>().text);
         Assert.Equal("なまえ  :  ゆい", Find(board + "UserName").GetComponent<Text>().text);
-        Assert.False(Find(board + "InputField").activeSelf);
+        Assert.False(FindAny(board + "InputField").activeSelf);
         Assert.True(Find(board + "OKButton2").activeSelf);
 
         menu.SettingUserInfoClose_OnClick();
@@ -108,6 +108,7 @@ public class MenuTests : GameTest
     {
         var menu = StartMenu();
         Add<TMPro.TextMeshProUGUI>("ComplaintInBox/ComplaintButtonList/ComplaintText", Resources.AddPrefab("Prefabs/ComplaintBoard"));
+        menu.SettingButton_OnClick();
         menu.ComplaintButton_Onclick();
         const string board = "Canvas/SettingBoard/Objects/ComplaintBoard(Clone)";
         Assert.EndsWith("support.android@support-mail.example",
@@ -181,14 +182,13 @@ public class MenuTests : GameTest
         debug = Add<DebugData>("Debug");
         var level = Add<Text>("Canvas/PlayerStatus/Level");
         var bar = Add<Image>("Canvas/PlayerStatus/ExpBar");
-        GameInfo.UserData = new UserData { Juwel = 5 };
+        GameInfo.UserData = new UserData { Juwel = 5, LoginFlg = true };
         debug.GetMoney();
         Assert.Equal(100005, GameInfo.UserData.Juwel);
         debug.ResetMoney();
         Assert.Equal(0, GameInfo.UserData.Juwel);
-        PlayerPrefs.SetInt("LoginBonus", 1);
         debug.ResetLoginBonus();
-        Assert.Equal(0, PlayerPrefs.GetInt("LoginBonus", -1));
+        Assert.False(GameInfo.UserData.LoginFlg);
 
         debug.AddExp100();
         Assert.Equal("やったね!\n\n レベルが 4 にあがったよ\n", BoxText());

@@ -114,6 +114,13 @@ public class MiniGameTests : GameTest
         var saved = Server.Users.Single(u => u.UserId == GameInfo.UserData.UserId);
         Assert.Equal((0, 200), (saved.StarCount, saved.Juwel));
         Until(() => Scene == "03_menu");
+
+        SceneManager.LoadScene("13_miniGame");
+        Frames(30);
+        Game.StartButton_OnClick();
+        Assert.Equal("★ has become 0.\nSee you!", BoxText());
+        Assert.Equal(0, GameInfo.UserData.StarCount);
+        Assert.Null(Find("Ball(Clone)"));
     }
 
     [Fact]
@@ -133,6 +140,7 @@ public class MiniGameTests : GameTest
         MiniGame(all);
         Assert.Equal("3000", Jackpot);
         Assert.True(Find("Canvas/Items/PrizeMount/JewelImage").GetComponent<RawImage>().enabled);
+        Assert.False(Find("Canvas/bgFilter").GetComponent<Image>().enabled);
         Assert.Null(Box("PrizeSelectBox(Clone)"));
         Enter("FieldObjects/goals/Jackpot", Launch());
         Assert.Equal(3000, GameInfo.UserData.Juwel);

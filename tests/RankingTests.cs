@@ -49,6 +49,7 @@ public class RankingTests : GameTest
         Answer("YesButton");
         Assert.Equal("さんかをとりけしました。\n\nいいねのかずの\nジュエルをゲットしたよ", BoxText());
         Assert.Equal(300, GameInfo.UserData.Juwel);
+        Assert.Equal(300, Server.Users.Single(u => u.UserId == GameInfo.UserData.UserId).Juwel);
         Assert.DoesNotContain(Server.Entries, e => e.UserId == GameInfo.UserData.UserId);
         Assert.True(Child("GoEntryButton").activeSelf);
         Assert.True(Find("Canvas/MyAlbum/Content/AlbumPage1/CaptureImage").GetComponent<Image>().enabled);

@@ -28,8 +28,8 @@ public class ShopTests : GameTest
         SceneManager.LoadScene("05_shopping");
         Frames(2);
         Assert.True(Find("PlayerCanvas/STAR").activeSelf);
-        Assert.Equal("hair0002", Find(GameInfo.MainCharacterName + "/hair").GetComponent<SpriteRenderer>().sprite.name);
-        Assert.False(Find(GameInfo.MainCharacterName).activeSelf);
+        Assert.Equal("hair0002", FindAny(GameInfo.MainCharacterName + "/hair").GetComponent<SpriteRenderer>().sprite.name);
+        Assert.False(FindAny(GameInfo.MainCharacterName).activeSelf);
         Assert.Equal(20f, Find(GameInfo.MainCameraName).transform.localPosition.x);
         Assert.Equal("town", AudioManager.Instance.GetComponent<AudioSource>().clip.name);
 

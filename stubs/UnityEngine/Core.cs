@@ -108,7 +108,7 @@ namespace UnityEngine
                 if (go.name != parts[0] || !go.activeInHierarchy) continue;
                 if (parts.Length == 1) return go;
                 Transform t = go.transform.Find(string.Join("/", parts.Skip(1)));
-                if (t != null) return t.gameObject;
+                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }
             return null;
         }
