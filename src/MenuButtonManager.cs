@@ -311,8 +311,8 @@ public class MenuButtonManager : MonoBehaviour
         // not awaited.
         GameInfo.UserData.UserName = TmpName;
 
-        // DB更新処理を実行する
-        StartCoroutine(SingletonMonoBehaviour<DBAccessManager>.Instance.UpdateUserData());
+        // DB更新処理を実行する(このオブジェクトは下で非表示になるので、DBアクセス側で動かす)
+        SingletonMonoBehaviour<DBAccessManager>.Instance.StartCoroutine(SingletonMonoBehaviour<DBAccessManager>.Instance.UpdateUserData());
 
         // ユーザー名をセットし、ステータスを更新する
         GameObject.Find("PlayerCanvas/Status").GetComponent<PlayerStatusManager>().SetStatus();

@@ -121,6 +121,8 @@ public class MessageBoxManager : MonoBehaviour
             events.AddListener(action);
             //イベント実行開始
             events.Invoke();
+            // 実行後は外す(続けて押されても1回ずつ)
+            events.RemoveListener(action);
         }
         // 破棄処理
         StartCoroutine("CloseWindow");

@@ -106,6 +106,8 @@ public class ReviewBoxManager : MonoBehaviour
             events.AddListener(ReviewEvent);
             //イベント実行開始
             events.Invoke();
+            // 実行後は外す(続けて押されても1回ずつ)
+            events.RemoveListener(ReviewEvent);
         }
         // 破棄処理
         StartCoroutine("CloseWindow");
@@ -127,6 +129,8 @@ public class ReviewBoxManager : MonoBehaviour
         {
             events.AddListener(noEvent);
             events.Invoke();
+            // 実行後は外す(続けて押されても1回ずつ)
+            events.RemoveListener(noEvent);
         }
         // 破棄処理
         StartCoroutine("CloseWindow");

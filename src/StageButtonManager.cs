@@ -217,12 +217,15 @@ public class StageButtonManager : MonoBehaviour
             // EntryButton_OnClick.
             yield return StartCoroutine("InsertEntryTable", entry);
         }
+        // On a database error no message is shown and the album stays open.
+        if (SingletonMonoBehaviour<DBAccessManager>.Instance.ErrFlg)
+        {
+            yield break;
+        }
 
         // メッセージボックスをインスタンス化し、メッセージ表示処理を実行する
         GameObject msgBox = Instantiate(Resources.Load("Prefabs/MessageBox")) as GameObject;
 
-        // The message is shown even if the database coroutines stopped on ErrFlg, since their
-        // result is not checked here.
         if (DateTime.Now.Day > 25)
         {
             // No callback is given, so the rank display is not refreshed for an entry that starts
@@ -298,6 +301,11 @@ public class StageButtonManager : MonoBehaviour
     {
         // The routine waits for the delete and the entry-state reload before reading MyVote.
         yield return StartCoroutine("DeleteEntryTable");
+        // On a database error nothing is refunded and no message is shown.
+        if (SingletonMonoBehaviour<DBAccessManager>.Instance.ErrFlg)
+        {
+            yield break;
+        }
 
         // メッセージボックスをインスタンス化し、メッセージ表示処理を実行する
         GameObject msgBox = Instantiate(Resources.Load("Prefabs/MessageBox")) as GameObject;

@@ -99,12 +99,15 @@ public class miniGameManager : MonoBehaviour
         pData = new PrizeData();
 
         yield return StartCoroutine("GetPrizeItemList");
+        // 通信エラーの時は景品を決めない
+        if (DBAccessManager.Instance.ErrFlg) { yield break; }
         // ObtainedItem returns true only when the last item checked is owned, which means every
         // prize candidate is owned. Then another item type, drawn by weight, is tried until an
         // unowned item is found; once no type is left, 3000 gems are offered in place of an item.
         while (ObtainedItem(PrizeItemList) && pData.PrizeList.Count > 0)
         {
             yield return StartCoroutine("GetCorrectItem", PrizeItemList);
+            if (DBAccessManager.Instance.ErrFlg) { yield break; }
         }
         if (ObtainedItem(PrizeItemList)) {
             if (pData.PrizeList.Count <= 0)

@@ -148,6 +148,15 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
+    public void FailedPrizeListFetchOffersNoPrize()
+    {
+        SceneManager.sceneLoaded += (s, m) => DBAccessManager.Instance.ServerUrl = "http://127.0.0.1:1/";
+        MiniGame();
+        Assert.Null(GameInfo.Prize_cache);
+        Assert.Null(Box("PrizeSelectBox(Clone)"));
+    }
+
+    [Fact]
     public void AnUnownedCachedPrizeIsKept()
     {
         GameInfo.Prize_cache = new ItemData { ItemType = "shoes", ItemId = "0006" };

@@ -29,6 +29,12 @@ public class RankingTests : GameTest
         Assert.True(Child("GoEntryButton").activeSelf);
         Assert.False(Child("MyAlbum").activeSelf);
 
+        string url = DBAccessManager.Instance.ServerUrl;
+        DBAccessManager.Instance.ServerUrl = "http://127.0.0.1:1/";
+        stage.GoEntryButton_OnClick();
+        Frames(5);
+        Assert.Null(Box());
+        DBAccessManager.Instance.ServerUrl = url;
         stage.GoEntryButton_OnClick();
         Until(() => Box() != null);
         bool late = DateTime.Now.Day > 25;
@@ -44,6 +50,12 @@ public class RankingTests : GameTest
         entry.VoteCount = 3;
         Run(DBAccessManager.Instance.GetMyRank(GameInfo.UserData.UserId, GameInfo.PeriodData.Period));
         Application.CaptureScreenshot("Images/favorite01.png");
+        DBAccessManager.Instance.ServerUrl = "http://127.0.0.1:1/";
+        stage.EntryButton_OnClick();
+        Answer("YesButton");
+        Assert.Null(Box());
+        Assert.Equal(0, GameInfo.UserData.Juwel);
+        DBAccessManager.Instance.ServerUrl = url;
         stage.EntryButton_OnClick();
         Assert.Equal("※これまでのいいね！が\nなくなります。\nいいですか？", BoxText());
         Answer("YesButton");
