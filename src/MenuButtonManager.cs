@@ -273,8 +273,11 @@ public class MenuButtonManager : MonoBehaviour
         // The coroutine is both started and yielded on, so this routine waits until the list is
         // ready.
         yield return StartCoroutine(coroutine);
-        // If the fetch fails and yields something that is not a List, this cast throws and the
-        // rename stops.
+        // 通信エラーの時は名前を変えない
+        if (SingletonMonoBehaviour<DBAccessManager>.Instance.ErrFlg)
+        {
+            yield break;
+        }
         DirtyWordList = (List<DirtyWordData>)coroutine.Current;
 
         // 空白、改行は削除

@@ -89,6 +89,12 @@ public class MenuTests : GameTest
         }
 
         input.text = "ゆ い\n";
+        string url = DBAccessManager.Instance.ServerUrl;
+        DBAccessManager.Instance.ServerUrl = "http://127.0.0.1:1/";
+        ok.OKButton_OnClick();
+        Frames(3);
+        Assert.Equal(string.Empty, GameInfo.UserData.UserName);
+        DBAccessManager.Instance.ServerUrl = url;
         ok.OKButton_OnClick();
         Frames(3);
         Assert.Equal("ゆい", GameInfo.UserData.UserName);
