@@ -11,17 +11,17 @@ public class BeforeButtonManager : MonoBehaviour
     void Start()
     {
         // Only an empty name falls back to "03_menu"; a null name stays null.
-        gotoSceneName = string.Empty.Equals(defaultSceneName) ? "03_menu" : defaultSceneName;
+        gotoSceneName = string.Empty.Equals(defaultSceneName) ? GameInfo.Scene_Menu : defaultSceneName;
     }
     public void BeforeButton_OnClick()
     {
-        if ("13_miniGame".Equals(SceneManager.GetActiveScene().name) == true)
+        if (GameInfo.Scene_MiniGame.Equals(SceneManager.GetActiveScene().name) == true)
         {
-            GameObject.Find("Camera2D Pixel (720p)").GetComponent<Camera>().enabled = true;
+            GameObject.Find(GameInfo.MainCameraName).GetComponent<Camera>().enabled = true;
             // The fade below starts at once and does not wait for this update.
             StartCoroutine("UpdateStar");
         }
-        FadeManager.Instance.LoadLevel(gotoSceneName, 0.3f);
+        FadeManager.Instance.LoadLevel(gotoSceneName, GameInfo.FadeSpeed);
     }
     /// <summary>
     /// A value set before Start runs is overwritten there.

@@ -13,6 +13,6 @@ public class ButtonManager : MonoBehaviour
         GameObject.Find("PlayerCanvas").GetComponent<Canvas>().enabled = true;
 
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("return");
-        FadeManager.Instance.LoadLevel("03_menu", 0.3f);
+        FadeManager.Instance.LoadLevel(GameInfo.Scene_Menu, GameInfo.FadeSpeed);
     }
 }

@@ -14,14 +14,14 @@ public class DebugData : MonoBehaviour
 
         foreach (string key in keys)
         {
-            if (!"UserId".Equals(key)) { SaveData.Remove(key); }
+            if (!SaveKey.UserId.Equals(key)) { SaveData.Remove(key); }
         }
     }
 
     public void DeletePlayer()
     {
         // Only the player id is removed; other saved data stays.
-        SaveData.Remove("UserId");
+        SaveData.Remove(SaveKey.UserId);
     }
 
     public void GetHairItem()

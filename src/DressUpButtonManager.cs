@@ -146,7 +146,7 @@ public class DressUpButtonManager : MonoBehaviour
 	{
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("press");
 
-        var chara = GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter")
+        var chara = GameObject.Find(GameInfo.MainCharacterName)
 			.GetComponent<MyCharacterController>();
 
         // buttonName for item nodes has the form "kind|id"; parts[1] is indexed with no check, so
@@ -287,7 +287,7 @@ public class DressUpButtonManager : MonoBehaviour
     /// </summary>
     public void ConfirmCostume()
     {
-        SaveData.SetClass<EquipData>("EquipData", GameInfo.EquipData);
+        SaveData.SetClass<EquipData>(SaveKey.EquipData, GameInfo.EquipData);
         SaveData.Save();
         // The backup is refreshed after saving, so the change checks compare against the saved
         // outfit from now on.
@@ -418,9 +418,9 @@ public class DressUpButtonManager : MonoBehaviour
         // Takes only the final character of the parent name, so this only works while there are no
         // more than nine pages. ToList()[0] throws if no saved entry has that index.
         var no = transform.parent.name.Substring(transform.parent.name.Length - 1, 1);
-        var favoriteList = SaveData.GetList("FavoriteList", new List<EquipData>());
+        var favoriteList = SaveData.GetList(SaveKey.FavoriteList, new List<EquipData>());
         var fInfo = favoriteList.Where(a => a.FavoriteIndex.Equals(int.Parse(no))).ToList()[0];
-        var cChara = GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter")
+        var cChara = GameObject.Find(GameInfo.MainCharacterName)
                 .GetComponent<MyCharacterController>();
         cChara.SetSavedCostume(fInfo);
         // A clone is stored, so later edits to the outfit do not change the saved favorite held in
@@ -536,7 +536,7 @@ public class DressUpButtonManager : MonoBehaviour
         favoriteData.EquipAccesary1 = GameInfo.EquipData.EquipAccesary1;
         favoriteData.EquipBgImage = GameInfo.EquipData.EquipBgImage;
 
-        var favoriteList = SaveData.GetList("FavoriteList", new List<EquipData>());
+        var favoriteList = SaveData.GetList(SaveKey.FavoriteList, new List<EquipData>());
         if (favoriteList.Count > 0)
         {
             // Each album slot keeps at most one entry, keyed by FavoriteIndex. An existing entry
@@ -558,7 +558,7 @@ public class DressUpButtonManager : MonoBehaviour
         {
             favoriteList.Add(favoriteData);
         }
-        SaveData.SetList("FavoriteList", favoriteList);
+        SaveData.SetList(SaveKey.FavoriteList, favoriteList);
         SaveData.Save();
 
         yield return null;
@@ -597,6 +597,6 @@ public class DressUpButtonManager : MonoBehaviour
     /// </summary>
     void GotoMenu()
     {
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("03_menu", 0.3f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_Menu, GameInfo.FadeSpeed);
     }
 }

@@ -18,6 +18,6 @@ public class Initialize_00_splash : MonoBehaviour
         yield return new WaitForSeconds(WAIT_TIME);
         
         // データ確認シーンへ
-        SceneManager.LoadScene("01_datacheck");
+        SceneManager.LoadScene(GameInfo.Scene_DataCheck);
     }
 }

@@ -18,7 +18,7 @@ public class Initialize_01_datacheck : MonoBehaviour
         //スクリプトを持つオブジェクトを取得
         assetBundle = GameObject.Find("AssetBundle");
         // ユーザーIDを取得する
-        userId = SaveData.GetInt("UserId", 0);
+        userId = SaveData.GetInt(SaveKey.UserId, 0);
         // 保存された衣装(なければ初期衣装)
         GameInfo.BackupEquipData = SaveData.GetClass<EquipData>(SaveKey.EquipData, new EquipData());
         // Zero means no stored user id, so the data check box is shown.
@@ -37,7 +37,7 @@ public class Initialize_01_datacheck : MonoBehaviour
         {
             SingletonMonoBehaviour<AssetBundleManager>.Instance.DownloadCompleteFlg = false;
             // タイトルシーンへ
-            SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("02_title", 0.3f);
+            SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_Title, GameInfo.FadeSpeed);
 
         }
     }

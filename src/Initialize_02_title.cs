@@ -10,7 +10,7 @@ public class Initialize_02_title : MonoBehaviour
         GameInfo.DestoryDummyCamera(true);
 
         // The character may be missing from this scene, so the whole setup is skipped when it is.
-        var myCharacterObj = GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter");
+        var myCharacterObj = GameObject.Find(GameInfo.MainCharacterName);
         if (myCharacterObj != null)
         {
             MyCharacterController controller = myCharacterObj.GetComponent<MyCharacterController>();
@@ -18,14 +18,14 @@ public class Initialize_02_title : MonoBehaviour
             // change the backup.
             controller.SetSavedCostume(GameInfo.BackupEquipData);  // 戻す時のためにここで保存する
             GameInfo.EquipData = GameInfo.BackupEquipData.Clone();
-            controller.PlayMyCharAnimation(3);
+            controller.PlayMyCharAnimation(GameInfo.Animation_waiting0);
             // Sets a pose and then stops it, so the character stands still on the title.
             controller.StopMyCharAnimation();
-            GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter").SetActive(true);
+            GameObject.Find(GameInfo.MainCharacterName).SetActive(true);
         }
 
         // BGM設定を取得
-        SingletonMonoBehaviour<AudioManager>.Instance.BgmSetting = SaveData.GetInt("BgmSetting", 0);
+        SingletonMonoBehaviour<AudioManager>.Instance.BgmSetting = SaveData.GetInt(SaveKey.BgmSetting, 0);
 
         // 効果音を設定
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("touch");

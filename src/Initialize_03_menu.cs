@@ -8,13 +8,13 @@ public class Initialize_03_menu : MonoBehaviour
     {
         // Runs in Awake so the character is set up before any Start touches it.
         GameInfo.DestoryDummyCamera(true);
-        var myCharacterObj = GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter");
+        var myCharacterObj = GameObject.Find(GameInfo.MainCharacterName);
         if (myCharacterObj != null)
         {
             MyCharacterController controller = myCharacterObj.GetComponent<MyCharacterController>();
             controller.SetSavedCostume(GameInfo.BackupEquipData);  // 戻す時のためにここで保存する
             GameInfo.EquipData = GameInfo.BackupEquipData.Clone();
-            controller.PlayMyCharAnimation(3);
+            controller.PlayMyCharAnimation(GameInfo.Animation_waiting0);
         }
     }
 

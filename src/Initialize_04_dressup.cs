@@ -15,10 +15,10 @@ public class Initialize_04_dressup : MonoBehaviour
 
     void Start()
     {
-        GameObject mycharacter = GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter");
+        GameObject mycharacter = GameObject.Find(GameInfo.MainCharacterName);
         MyCharacterController controller = mycharacter.GetComponent<MyCharacterController>();
         // Freezes the character in pose 3 for editing.
-        controller.PlayMyCharAnimation(3);
+        controller.PlayMyCharAnimation(GameInfo.Animation_waiting0);
         controller.StopMyCharAnimation();
     }
 

@@ -15,7 +15,7 @@ public class Initialize_05_shopping : MonoBehaviour
         GameObject CanvasUi = GameObject.Find("PlayerCanvas");
         CanvasUi.transform.Find("STAR").gameObject.SetActive(true);
 
-        var myCharacterObj = GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter");
+        var myCharacterObj = GameObject.Find(GameInfo.MainCharacterName);
         MyCharacterController controller = myCharacterObj.GetComponent<MyCharacterController>();
         controller.SetSavedCostume(GameInfo.BackupEquipData);  // 戻す時のためにここで保存する
         // Cloned so later try-ons do not change the backup.
@@ -27,15 +27,15 @@ public class Initialize_05_shopping : MonoBehaviour
     void Start()
     {
         // 選択したストア
-        GameObject.Find("Camera2D Pixel (720p)").transform.localPosition = new Vector3((GameInfo.ActiveStore - 1) * 10, 0, -10);
+        GameObject.Find(GameInfo.MainCameraName).transform.localPosition = new Vector3((GameInfo.ActiveStore - 1) * 10, 0, -10);
 
         // マイキャラを隠す
-        GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter").SetActive(false);
+        GameObject.Find(GameInfo.MainCharacterName).SetActive(false);
 
         // 購入画面から戻った場合、ショッピング関連から戻る
         GameObject buttonReturn = GameObject.Find("Canvas/ReturnButton");
         // Returning goes to the menu even when reached from the purchase screen.
-        buttonReturn.GetComponent<BeforeButtonManager>().SetGotoSceneName("03_menu");
+        buttonReturn.GetComponent<BeforeButtonManager>().SetGotoSceneName(GameInfo.Scene_Menu);
 
         // BGMを設定
         SingletonMonoBehaviour<AudioManager>.Instance.PlayBGM("town");

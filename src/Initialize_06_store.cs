@@ -39,28 +39,28 @@ public class Initialize_06_store : MonoBehaviour
         ButtonPressFlg = false;
 
         // キャラを再表示（Awakeで隠したので、カメラから探す）
-        GameObject.Find("Camera2D Pixel (720p)").transform.Find("View/mycharacter_Control/mycharacter").gameObject.SetActive(true);
+        GameObject.Find(GameInfo.MainCameraName).transform.Find("View/mycharacter_Control/mycharacter").gameObject.SetActive(true);
 
         // 選択したストア
-        GameObject.Find("Camera2D Pixel (720p)").transform.localPosition = new Vector3((GameInfo.ActiveStore - 1) * 10, 0, -10);
+        GameObject.Find(GameInfo.MainCameraName).transform.localPosition = new Vector3((GameInfo.ActiveStore - 1) * 10, 0, -10);
 
         // マイキャラの大きさと位置を設定する
-        GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter").transform.parent.localScale = new Vector3(0.0025f, 0.0025f, 0.0f);
+        GameObject.Find(GameInfo.MainCharacterName).transform.parent.localScale = new Vector3(0.0025f, 0.0025f, 0.0f);
         // Parent scale and position for regular stores; store 8 overrides both below.
-        GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter").transform.parent.localPosition = new Vector3(-1.1f, 2.3f, 0.0f);
+        GameObject.Find(GameInfo.MainCharacterName).transform.parent.localPosition = new Vector3(-1.1f, 2.3f, 0.0f);
 
         // アニメーションを変更する
-        MyCharacterController controller = GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter").GetComponent<MyCharacterController>();
-        controller.PlayMyCharAnimation(3);
+        MyCharacterController controller = GameObject.Find(GameInfo.MainCharacterName).GetComponent<MyCharacterController>();
+        controller.PlayMyCharAnimation(GameInfo.Animation_waiting0);
 
         // The eye store shows the character at double scale and lower, to frame the face.
         if(GameInfo.ActiveStore == 8) {
-            GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter").transform.parent.localScale = new Vector3(0.005f, 0.005f, 0.0f);
-            GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter").transform.parent.localPosition = new Vector3(-1.1f, -0.5f, 0.0f);
+            GameObject.Find(GameInfo.MainCharacterName).transform.parent.localScale = new Vector3(0.005f, 0.005f, 0.0f);
+            GameObject.Find(GameInfo.MainCharacterName).transform.parent.localPosition = new Vector3(-1.1f, -0.5f, 0.0f);
         }
 
         // マイキャラの見え方を変える
-        GameObject.Find("Camera2D Pixel (720p)").GetComponent<Camera>().orthographicSize = 5.0f;
+        GameObject.Find(GameInfo.MainCameraName).GetComponent<Camera>().orthographicSize = 5.0f;
 
         // A store number outside 1 to 9 leaves the name empty for the query.
         activeStoreName = string.Empty;

@@ -48,7 +48,7 @@ public class MenuButtonManager : MonoBehaviour
         GameInfo.EquipData.EquipBgImage = bn;
 
         // アプリ内保存
-        SaveData.SetClass<EquipData>("EquipData", GameInfo.EquipData);
+        SaveData.SetClass<EquipData>(SaveKey.EquipData, GameInfo.EquipData);
         // Write the change to storage now, so the chosen background survives an app exit without
         // going through the dressup flow.
         SaveData.Save();
@@ -83,7 +83,7 @@ public class MenuButtonManager : MonoBehaviour
             GameInfo.BackupEquipData = GameInfo.EquipData.Clone();
 
             // シーンの読み込み完了にあわせて処理を行う
-            SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("13_miniGame", 0.3f);
+            SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_MiniGame, GameInfo.FadeSpeed);
         }
     }
     #endregion
@@ -98,7 +98,7 @@ public class MenuButtonManager : MonoBehaviour
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("press");
 
         // シーンの読み込み完了にあわせて処理を行う
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("04_dressup", 0.3f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_Dressup, GameInfo.FadeSpeed);
     }
     #endregion
 
@@ -122,7 +122,7 @@ public class MenuButtonManager : MonoBehaviour
         GameInfo.BackupEquipData = GameInfo.EquipData.Clone();
 
         // シーンの読み込み完了にあわせて処理を行う
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("05_shopping", 0.3f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_Shopping, GameInfo.FadeSpeed);
     }
     #endregion
 
@@ -136,7 +136,7 @@ public class MenuButtonManager : MonoBehaviour
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("press");
 
         // シーンの読み込み完了にあわせて処理を行う
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("07_quizMenu", 0.3f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_QuizMenu, GameInfo.FadeSpeed);
     }
     #endregion
 
@@ -219,7 +219,7 @@ public class MenuButtonManager : MonoBehaviour
         }
 
         // 設定を保存する
-        SaveData.SetInt("BgmSetting", GameInfo.UserData.BgmSetting);
+        SaveData.SetInt(SaveKey.BgmSetting, GameInfo.UserData.BgmSetting);
         // Only the BGM flag is persisted under its own key, separate from the EquipData record.
         SaveData.Save();
     }
@@ -470,7 +470,7 @@ public class MenuButtonManager : MonoBehaviour
         star.SetActive(false);
 
         // シーンの読み込み完了にあわせて処理を行う
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("02_title", 0.3f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_Title, GameInfo.FadeSpeed);
     }
     #endregion
 

@@ -27,7 +27,7 @@ public class ShoppingButtonManager : MonoBehaviour
         GameInfo.BackupEquipData = GameInfo.EquipData.Clone();
 
         // シーンの読み込み完了にあわせて処理を行う
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("06_store", 0.3f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_Store, GameInfo.FadeSpeed);
     }
     #endregion
 
@@ -51,7 +51,7 @@ public class ShoppingButtonManager : MonoBehaviour
         GameInfo.BackupEquipData = GameInfo.EquipData.Clone();
 
         // シーンの読み込み完了にあわせて処理を行う
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("06_store", 0.3f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_Store, GameInfo.FadeSpeed);
     }
     #endregion
 
@@ -74,7 +74,7 @@ public class ShoppingButtonManager : MonoBehaviour
         GameInfo.BackupEquipData = GameInfo.EquipData.Clone();
 
         // シーンの読み込み完了にあわせて処理を行う
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("06_store", 0.3f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_Store, GameInfo.FadeSpeed);
     }
     #endregion
 
@@ -98,7 +98,7 @@ public class ShoppingButtonManager : MonoBehaviour
         GameInfo.BackupEquipData = GameInfo.EquipData.Clone();
 
         // シーンの読み込み完了にあわせて処理を行う
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("06_store", 0.3f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_Store, GameInfo.FadeSpeed);
     }
     #endregion
 
@@ -121,7 +121,7 @@ public class ShoppingButtonManager : MonoBehaviour
         GameInfo.BackupEquipData = GameInfo.EquipData.Clone();
 
         // シーンの読み込み完了にあわせて処理を行う
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("06_store", 0.3f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_Store, GameInfo.FadeSpeed);
     }
     #endregion
 
@@ -144,7 +144,7 @@ public class ShoppingButtonManager : MonoBehaviour
         GameInfo.BackupEquipData = GameInfo.EquipData.Clone();
 
         // シーンの読み込み完了にあわせて処理を行う
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("06_store", 0.3f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_Store, GameInfo.FadeSpeed);
     }
     #endregion
 
@@ -167,7 +167,7 @@ public class ShoppingButtonManager : MonoBehaviour
         GameInfo.BackupEquipData = GameInfo.EquipData.Clone();
 
         // シーンの読み込み完了にあわせて処理を行う
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("06_store", 0.3f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_Store, GameInfo.FadeSpeed);
     }
     #endregion
 
@@ -190,7 +190,7 @@ public class ShoppingButtonManager : MonoBehaviour
         GameInfo.BackupEquipData = GameInfo.EquipData.Clone();
 
         // シーンの読み込み完了にあわせて処理を行う
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("06_store", 0.3f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_Store, GameInfo.FadeSpeed);
     }
     #endregion
 
@@ -213,7 +213,7 @@ public class ShoppingButtonManager : MonoBehaviour
         GameInfo.BackupEquipData = GameInfo.EquipData.Clone();
 
         // シーンの読み込み完了にあわせて処理を行う
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("06_store", 0.3f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_Store, GameInfo.FadeSpeed);
     }
     #endregion
 
@@ -235,7 +235,7 @@ public class ShoppingButtonManager : MonoBehaviour
         else
         {
             //カメラを無効にする
-            GameObject.Find("Camera2D Pixel (720p)").GetComponent<Camera>().enabled = false;
+            GameObject.Find(GameInfo.MainCameraName).GetComponent<Camera>().enabled = false;
 
             //お店設定
             GameInfo.ActiveStore = 5;
@@ -247,7 +247,7 @@ public class ShoppingButtonManager : MonoBehaviour
             GameInfo.BackupEquipData = GameInfo.EquipData.Clone();
 
             // シーンの読み込み完了にあわせて処理を行う
-            SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("13_miniGame", 0.3f);
+            SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_MiniGame, GameInfo.FadeSpeed);
         }
     }
     #endregion
@@ -261,11 +261,11 @@ public class ShoppingButtonManager : MonoBehaviour
     {
         // The camera is looked up by name every frame. If it is gone after the scene change, Find
         // returns null and the coroutine throws.
-        while (GameObject.Find("Camera2D Pixel (720p)").GetComponent<Camera>().orthographicSize >= 0.0f)
+        while (GameObject.Find(GameInfo.MainCameraName).GetComponent<Camera>().orthographicSize >= 0.0f)
         {
             // The step is fixed per frame, not scaled by time, so the zoom speed depends on the
             // frame rate.
-            GameObject.Find("Camera2D Pixel (720p)").GetComponent<Camera>().orthographicSize -= 0.15f;
+            GameObject.Find(GameInfo.MainCameraName).GetComponent<Camera>().orthographicSize -= 0.15f;
             // Each pass waits one frame.
             yield return null;
         }

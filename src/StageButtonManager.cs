@@ -32,7 +32,7 @@ public class StageButtonManager : MonoBehaviour
         bool showMessageBox = false;
         // On day 25 or earlier, an existing rank means the player is entered this period.
         // Re-entering first asks to cancel, which resets the likes.
-        if (!GameInfo.MyRank.Equals(string.Empty) && DateTime.Now.Day <= 25)
+        if (!GameInfo.MyRank.Equals(string.Empty) && DateTime.Now.Day <= GameInfo.VotePeriodDay)
         {
             // メッセージボックスをインスタンス化し、メッセージ表示処理を実行する
             GameObject msgBox2 = Instantiate(Resources.Load("Prefabs/MessageBox")) as GameObject;
@@ -172,7 +172,7 @@ public class StageButtonManager : MonoBehaviour
 
         // From the 26th the entry counts for the next period. For example, period 7 on the 27th is
         // sent as 8.
-        if (DateTime.Now.Day > 25)
+        if (DateTime.Now.Day > GameInfo.VotePeriodDay)
         {
             // Adds one to the period for next month's entry.
             entry.Period += 1;
@@ -205,7 +205,7 @@ public class StageButtonManager : MonoBehaviour
 
         // DateTime.Now is read again here. If the date rolls over midnight between reads, the
         // period bump and the path taken can disagree.
-        if (DateTime.Now.Day > 25)
+        if (DateTime.Now.Day > GameInfo.VotePeriodDay)
         {
             // The late-month path deletes any entry already made for next month, then inserts
             // again, so repeat entries replace each other.
@@ -226,7 +226,7 @@ public class StageButtonManager : MonoBehaviour
         // メッセージボックスをインスタンス化し、メッセージ表示処理を実行する
         GameObject msgBox = Instantiate(Resources.Load("Prefabs/MessageBox")) as GameObject;
 
-        if (DateTime.Now.Day > 25)
+        if (DateTime.Now.Day > GameInfo.VotePeriodDay)
         {
             // No callback is given, so the rank display is not refreshed for an entry that starts
             // next month.
@@ -409,7 +409,7 @@ public class StageButtonManager : MonoBehaviour
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("press");
 
         // シーンの読み込み完了にあわせて処理を行う
-        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("12_stageRanking", 0.3f);
+        SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel(GameInfo.Scene_StageRanking, GameInfo.FadeSpeed);
     }
 
     //プレゼント受け取りボタンを押下した時

@@ -15,7 +15,7 @@ public class StarRotation : MonoBehaviour
     void Update()
     {
         // 選択肢にまつわる星を回転させる
-        if (SceneManager.GetActiveScene().name == "05_shopping")
+        if (SceneManager.GetActiveScene().name == GameInfo.Scene_Shopping)
         {
             // In the shopping scene every star spins clockwise at 120 degrees per second.
             Star.transform.Rotate(new Vector3(0, 0, 1), -120 * Time.deltaTime);

@@ -34,15 +34,15 @@ public class miniGameManager : MonoBehaviour
         
         GameInfo.DestoryDummyCamera(true);
 
-        if (GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter") != null)
+        if (GameObject.Find(GameInfo.MainCharacterName) != null)
         {
-            MyCharacterController myChara = GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter").GetComponent<MyCharacterController>();
+            MyCharacterController myChara = GameObject.Find(GameInfo.MainCharacterName).GetComponent<MyCharacterController>();
             myChara.SetSavedCostume(GameInfo.BackupEquipData);
             myChara.transform.parent.localScale = new Vector3(0.005f, 0.005f, 0f);
             myChara.transform.parent.localPosition = new Vector3(0.65f, -0.39f, 0f);
             GameInfo.EquipData = GameInfo.BackupEquipData.Clone();
 
-            myChara.PlayMyCharAnimation(3);
+            myChara.PlayMyCharAnimation(GameInfo.Animation_waiting0);
             myChara.StopMyCharAnimation();
         }
         PrizeItemList = new List<ItemData>();
@@ -299,15 +299,15 @@ public class miniGameManager : MonoBehaviour
     /// </summary>
     public IEnumerator GoalProcess(string goalName, int juwels)
     {
-        MyCharacterController myCharCtl= GameObject.Find("Camera2D Pixel (720p)/View/mycharacter_Control/mycharacter").GetComponent<MyCharacterController>();
-        myCharCtl.PlayMyCharAnimation(3);
+        MyCharacterController myCharCtl= GameObject.Find(GameInfo.MainCharacterName).GetComponent<MyCharacterController>();
+        myCharCtl.PlayMyCharAnimation(GameInfo.Animation_waiting0);
 
         switch (goalName)
         {
             //ジュエルプレゼント
             case "Jewel":
                 GameInfo.UserData.Juwel += juwels;
-                myCharCtl.PlayMyCharAnimation(2);
+                myCharCtl.PlayMyCharAnimation(GameInfo.Animation_unhappy);
                 // Stars are checked here but not spent, so the count must already have been
                 // lowered before this goal is reached.
                 if (GameInfo.UserData.StarCount <= 0)
@@ -319,7 +319,7 @@ public class miniGameManager : MonoBehaviour
                 break;
             //ジャックポット（商品ゲット処理）
             case "Jackpot":
-                myCharCtl.PlayMyCharAnimation(0);
+                myCharCtl.PlayMyCharAnimation(GameInfo.Animation_happy);
 
                 GameObject.Find("Canvas").transform.Find("Items/PrizeMount/Prize").GetComponent<RawImage>().enabled = false;
                 GameObject.Find("Canvas").transform.Find("Items/PrizeMount/JewelImage").GetComponent<RawImage>().enabled = false;
