@@ -28,7 +28,7 @@ public class DressUpManager : MonoBehaviour {
         AlbumPreviewFlg = false;
         AlbumModeFlg = false;
         PlaybackAnimation(GameObject.Find("Canvas/PartsButtons"), "PartsButtons", 1, 0);
-        RoadAlbumData();
+        LoadAlbumData();
     }
 	
 	// Update is called once per frame
@@ -58,7 +58,7 @@ public class DressUpManager : MonoBehaviour {
     /// <summary>
     /// アルバムにある写真をUIに反映させる。
     /// </summary>
-    static void RoadAlbumData() {
+    static void LoadAlbumData() {
         Transform List = GameObject.Find("Canvas/MyAlbum/Content").transform;
         string fileName = string.Empty;
         int counter = 1;

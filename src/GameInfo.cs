@@ -274,7 +274,7 @@ public class GameInfo : SingletonMonoBehaviour<GameInfo>
     /// <summary>
     /// ダミーカメラを削除し、キャラクタの表示を元に戻す
     /// </summary>
-    public static void DestoryDummyCamera(bool visible)
+    public static void DestroyDummyCamera(bool visible)
     {
         Destroy(GameObject.Find("DummyCamera"));
         // Find ignores inactive objects, so a hidden character is reached through the camera.

@@ -7,7 +7,7 @@ public class Initialize_02_title : MonoBehaviour
     void Start()
     {
         // ダミーカメラを削除する
-        GameInfo.DestoryDummyCamera(true);
+        GameInfo.DestroyDummyCamera(true);
 
         // The character may be missing from this scene, so the whole setup is skipped when it is.
         var myCharacterObj = GameObject.Find(GameInfo.MainCharacterName);

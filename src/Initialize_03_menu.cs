@@ -7,7 +7,7 @@ public class Initialize_03_menu : MonoBehaviour
     void Awake()
     {
         // Runs in Awake so the character is set up before any Start touches it.
-        GameInfo.DestoryDummyCamera(true);
+        GameInfo.DestroyDummyCamera(true);
         var myCharacterObj = GameObject.Find(GameInfo.MainCharacterName);
         if (myCharacterObj != null)
         {

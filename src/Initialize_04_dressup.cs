@@ -5,7 +5,7 @@ public class Initialize_04_dressup : MonoBehaviour
     void Awake()
     {
         // ダミーカメラを削除する
-        GameInfo.DestoryDummyCamera(true);
+        GameInfo.DestroyDummyCamera(true);
 
         // スター数を待ち受けるボタンを隠す
         GameObject CanvasUi = GameObject.Find("PlayerCanvas");

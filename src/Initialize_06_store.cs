@@ -29,7 +29,7 @@ public class Initialize_06_store : MonoBehaviour
         CanvasUi.transform.Find("STAR").gameObject.SetActive(false);
 
         // ダミーカメラを削除する
-        GameInfo.DestoryDummyCamera(false);
+        GameInfo.DestroyDummyCamera(false);
     }
 
     // Use this for initialization

@@ -16,7 +16,7 @@ public class MenuButtonManager : MonoBehaviour
 
     private List<DirtyWordData> DirtyWordList;
 
-    #region BGチェブマー
+    #region BGボタン
     /// <summary>
     /// BGチェンジボタンが押下された時
     /// </summary>
@@ -57,7 +57,7 @@ public class MenuButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region イベント開始チェブマー
+    #region イベント開始ボタン
     /// <summary>
     /// Entering the mini game needs at least one star. Zero or a negative count only shows a
     /// message, and the scene does not change.
@@ -88,7 +88,7 @@ public class MenuButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region きがえチェブマー
+    #region きがえボタン
     /// <summary>
     /// きがえボタンが押下された時
     /// </summary>
@@ -102,7 +102,7 @@ public class MenuButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region おみせチェブマー
+    #region おみせボタン
     /// <summary>
     /// おみせボタンが押下された時
     /// </summary>
@@ -126,7 +126,7 @@ public class MenuButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region べんきょうチェブマー
+    #region べんきょうボタン
     /// <summary>
     /// べんきょうボタンが押下された時
     /// </summary>
@@ -140,7 +140,7 @@ public class MenuButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region せっていチェブマー
+    #region せっていボタン
     /// <summary>
     /// せっていボタンが押下された時
     /// </summary>
@@ -148,7 +148,7 @@ public class MenuButtonManager : MonoBehaviour
     {
         // The dummy camera is torn down with false when the board opens, and with true when it
         // closes. The closing call is what restores the facing direction.
-        GameInfo.DestoryDummyCamera(false);
+        GameInfo.DestroyDummyCamera(false);
 
         //効果音
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("press");
@@ -335,7 +335,7 @@ public class MenuButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region ユーザ情報クローズチェブマー
+    #region ユーザ情報クローズボタン
     /// <summary>
     /// ユーザ情報クローズボタンが押下された時
     /// </summary>
@@ -427,7 +427,7 @@ public class MenuButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region せっていクローズチェブマー
+    #region せっていクローズボタン
     /// <summary>
     /// せっていクローズボタンが押下された時
     /// </summary>
@@ -437,14 +437,14 @@ public class MenuButtonManager : MonoBehaviour
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("press");
 
         //向いてる方向情報を戻す
-        GameInfo.DestoryDummyCamera(true);
+        GameInfo.DestroyDummyCamera(true);
 
         // 設定ボードを閉じる
         GameObject.Find("Canvas").transform.Find("SettingBoard").gameObject.SetActive(false);
     }
     #endregion
 
-    #region タイトルへもどるチェブマー
+    #region タイトルへもどるボタン
     /// <summary>
     /// せっていタイトルへもどるボタンが押下された時
     /// </summary>

@@ -84,8 +84,8 @@ public class RouletteManager : MonoBehaviour
         int param = 0;
         int pos = 0;
 
-        int loGrotate = Mathf.FloorToInt(this.transform.rotation.z * 360);
-        Debug.Log("RouletteResult:"+ loGrotate);
+        int logRotate = Mathf.FloorToInt(this.transform.rotation.z * 360);
+        Debug.Log("RouletteResult:"+ logRotate);
 
         // Walks the slices in child order and adds up their angles until the total passes the
         // wheel's z angle. pos is the slice index under that angle.
@@ -115,7 +115,7 @@ public class RouletteManager : MonoBehaviour
         GameInfo.UserData.LoginFlg = true;
 
         GameObject msgBox = Instantiate((GameObject)Resources.Load("Prefabs/MessageBox"), transform.position, Quaternion.identity);
-        msgBox.GetComponent<MessageBoxManager>().Initialize_OK(scoreList[indexList[pos]].ToString()+"ジュエルゲット！", ExitLoginBounus);
+        msgBox.GetComponent<MessageBoxManager>().Initialize_OK(scoreList[indexList[pos]].ToString()+"ジュエルゲット！", ExitLoginBonus);
     }
 
     private IEnumerator UpdateLoginFlg()
@@ -124,10 +124,10 @@ public class RouletteManager : MonoBehaviour
         if (DBAccessManager.Instance.ErrFlg) { yield break; }
     }
 
-    private void ExitLoginBounus()
+    private void ExitLoginBonus()
     {
         // Destroys the whole login bonus UI, which is this wheel's parent.
-        GameInfo.DestoryDummyCamera(true);
+        GameInfo.DestroyDummyCamera(true);
         Destroy(transform.parent.gameObject);
     }
 

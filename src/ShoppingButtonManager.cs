@@ -7,7 +7,7 @@ using System.Collections;
 /// </summary>
 public class ShoppingButtonManager : MonoBehaviour
 {
-    #region かみおみせへ行くチェブマー
+    #region かみおみせへ行くボタン
     /// <summary>
     /// かみおみせへ行くボタンが押下された時
     /// </summary>
@@ -31,7 +31,7 @@ public class ShoppingButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region きおくのかみだなへ行くチェブマー
+    #region きおくのかみだなへ行くボタン
     /// <summary>
     /// きおくのかみだなへ行くボタンが押下された時
     /// </summary>
@@ -55,7 +55,7 @@ public class ShoppingButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region もじのくつしたへ行くチェブマー
+    #region もじのくつしたへ行くボタン
     /// <summary>
     /// もじのくつしたへ行くボタンが押下された時
     /// </summary>
@@ -78,7 +78,7 @@ public class ShoppingButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region かずのくつへ行くチェブマー
+    #region かずのくつへ行くボタン
     /// <summary>
     /// かずのくつへ行くボタンが押下された時
     /// </summary>
@@ -102,7 +102,7 @@ public class ShoppingButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region ねがものへ行くチェブマー
+    #region ねがものへ行くボタン
     /// <summary>
     /// ねがものへ行くボタンが押下された時
     /// </summary>
@@ -125,7 +125,7 @@ public class ShoppingButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region はきものへ行くチェブマー
+    #region はきものへ行くボタン
     /// <summary>
     /// はきものへ行くボタンが押下された時
     /// </summary>
@@ -148,7 +148,7 @@ public class ShoppingButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region かみかざりへ行くチェブマー
+    #region かみかざりへ行くボタン
     /// <summary>
     /// かみかざりへ行くボタンが押下された時
     /// </summary>
@@ -171,7 +171,7 @@ public class ShoppingButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region おしゃれメガネ屋へ行くチェブマー
+    #region おしゃれメガネ屋へ行くボタン
     /// <summary>
     /// おしゃれメガネ屋へ行くボタンが押下された時
     /// </summary>
@@ -194,7 +194,7 @@ public class ShoppingButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region もようのくつしたへ行くチェブマー
+    #region もようのくつしたへ行くボタン
     /// <summary>
     /// もようのくつしたへ行くボタンが押下された時
     /// </summary>
@@ -217,7 +217,7 @@ public class ShoppingButtonManager : MonoBehaviour
     }
     #endregion
 
-    #region ミニゲームへ行くチェブマー
+    #region ミニゲームへ行くボタン
     /// <summary>
     /// ミニゲームへ行くボタンが押下された時
     /// </summary>

@@ -55,7 +55,7 @@ public class StageButtonManager : MonoBehaviour
 
             // The album holds one child per slot. The number of children decides how many favorite
             // files are tried.
-            Transform windowStage = GameObject.Find("Canvas/MyAlbum/Content").transform;
+            Transform albumContent = GameObject.Find("Canvas/MyAlbum/Content").transform;
             // Reused for each slot's file path in the loop below.
             string filePath = string.Empty;
 
@@ -66,7 +66,7 @@ public class StageButtonManager : MonoBehaviour
             int cntAlbum = 0;
             // The slots are taken in child order, so the Content children must stay in the same
             // order as the file numbers.
-            foreach (Transform t in windowStage)
+            foreach (Transform t in albumContent)
             {
                 //ファイルの生成
                 filePath = Path.Combine(Application.persistentDataPath, "Images/favorite" + string.Format("{0:D2}", i) + ".png");
@@ -113,14 +113,14 @@ public class StageButtonManager : MonoBehaviour
         GameObject.Find("Canvas").transform.Find("MyAlbum").gameObject.SetActive(true);
 
         // One child per album slot, as in EntryButton_OnClick.
-        Transform windowstage = GameObject.Find("Canvas/MyAlbum/Content").transform;
+        Transform albumContent = GameObject.Find("Canvas/MyAlbum/Content").transform;
         // Reused for each slot's file path.
         string filePath = string.Empty;
 
         // Slot numbers start at 1 to match favorite01.png.
         int i = 1;
         // The children are numbered in order to match the saved files.
-        foreach (Transform t in windowstage)
+        foreach (Transform t in albumContent)
         {
             //ファイルの生成
             filePath = Path.Combine(Application.persistentDataPath, "Images/favorite" + string.Format("{0:D2}", i) + ".png");

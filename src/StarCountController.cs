@@ -12,8 +12,8 @@ public class StarCountController : MonoBehaviour
     // 表示更新するテキストオブジェクト
     private Text StarCountText;
 
-    // 現在の作業コイン量
-    private int workMoney;
+    // 現在の作業スター数
+    private int workStarCount;
 
     // 所持金取得アニメーション
     Animation anim;
@@ -24,15 +24,15 @@ public class StarCountController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // 作業コイン量を取得する
-        this.workMoney = GameInfo.UserData.StarCount;
+        // 作業スター数を取得する
+        this.workStarCount = GameInfo.UserData.StarCount;
 
         // テキストオブジェクトを取得する
         this.StarCountText =
             this.transform.Find("STARText").GetComponent<Text>();
 
         // テキストを調整する
-        this.StarCountText.text = string.Format("{0:#,0}", this.workMoney);
+        this.StarCountText.text = string.Format("{0:#,0}", this.workStarCount);
 
         this.anim = gameObject.transform.Find("STARTImage").GetComponent<Animation>();
     }
@@ -41,18 +41,18 @@ public class StarCountController : MonoBehaviour
     void Update()
     {
         if (GameInfo.UserData != null) {
-            if (GameInfo.UserData.StarCount != this.workMoney)
+            if (GameInfo.UserData.StarCount != this.workStarCount)
             {
                 // Only one refresh per change; updateFlg clears once the cached value matches
                 // again.
                 if(!updateFlg)
                 {
                     updateFlg = true;
-                    // 作業コイン量を更新する
-                    this.workMoney = GameInfo.UserData.StarCount;
+                    // 作業スター数を更新する
+                    this.workStarCount = GameInfo.UserData.StarCount;
 
                     // テキストを調整する 
-                    this.StarCountText.text = string.Format("{0:#,0}", this.workMoney);
+                    this.StarCountText.text = string.Format("{0:#,0}", this.workStarCount);
                     // The animation plays after the text changes, so the new count shows while it
                     // runs.
                     anim.Play();

@@ -22,17 +22,17 @@ public class miniGameManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        GameObject admobManager = GameObject.Find("AdfurikunUtility");
-        if(admobManager != null)
+        GameObject adfurikun = GameObject.Find("AdfurikunUtility");
+        if(adfurikun != null)
         {
-            AdfurikunUtility manager= admobManager.GetComponent<AdfurikunUtility>();
+            AdfurikunUtility manager= adfurikun.GetComponent<AdfurikunUtility>();
             if(manager != null)
             {
                 manager.hideBannerAd(0);
             }
         }
         
-        GameInfo.DestoryDummyCamera(true);
+        GameInfo.DestroyDummyCamera(true);
 
         if (GameObject.Find(GameInfo.MainCharacterName) != null)
         {
