@@ -15,7 +15,7 @@ public class BeforeButtonManager : MonoBehaviour
     }
     public void BeforeButton_OnClick()
     {
-        if (GameInfo.Scene_MiniGame.Equals(SceneManager.GetActiveScene().name) == true)
+        if (GameInfo.Scene_MiniGame.Equals(SceneManager.GetActiveScene().name))
         {
             GameObject.Find(GameInfo.MainCameraName).GetComponent<Camera>().enabled = true;
             // The fade below starts at once and does not wait for this update.

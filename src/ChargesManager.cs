@@ -12,7 +12,7 @@ public class ChargesManager : MonoBehaviour {
         ProductInfo = (GameObject)Resources.Load("Prefabs/ProductInfo");
 
         // 子を削除（プレハブが作られない為）
-        foreach (Transform n in transform.Find("Scroll View/Viewport/Content").transform)
+        foreach (Transform n in transform.Find("Scroll View/Viewport/Content"))
         {
             // Destroy takes effect at frame end, so old children remain under Content until then.
             GameObject.Destroy(n.gameObject);
@@ -21,7 +21,7 @@ public class ChargesManager : MonoBehaviour {
         // プレハブを生成
         for (int i = 0; i < GameInfo.ItemIdList.Length; i++)
         {
-            GameObject newObj = GameObject.Instantiate(ProductInfo) as GameObject;
+            GameObject newObj = GameObject.Instantiate(ProductInfo);
             newObj.transform.SetParent(transform.Find("Scroll View/Viewport/Content"), false);
 
 			// The arrays are read in parallel by i; each must be at least as long as

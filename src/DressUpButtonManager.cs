@@ -359,10 +359,9 @@ public class DressUpButtonManager : MonoBehaviour
         if (DressUpManager.AlbumModeFlg)
         {
             var msg = Instantiate(DressUpManager.MessageBoxPrefab);
-            var message = string.Empty;
             // The "emptyImage" sprite name marks an unused slot, which picks the register text
             // instead of the overwrite text.
-            message = "emptyImage".Equals(GetComponent<Image>().sprite.name) ? "ここにとうろくします。\nいいですか？" : "うわがきします。\nいいですか？";
+            var message = "emptyImage".Equals(GetComponent<Image>().sprite.name) ? "ここにとうろくします。\nいいですか？" : "うわがきします。\nいいですか？";
             msg.GetComponent<MessageBoxManager>().Initialize_YesNo(message, ExecuteRegist, null);
         }
         else
@@ -381,8 +380,7 @@ public class DressUpButtonManager : MonoBehaviour
         var msg = Instantiate(DressUpManager.MessageBoxPrefab);
         // saveNumber chooses the capture file name and the FavoriteIndex used later by Capture.
         saveNumber = "01";
-        var message = string.Empty;
-        message = "emptyImage".Equals(GetComponent<Image>().sprite.name) ? "ここにとうろくします。\nいいですか？" : "うわがきします。\nいいですか？";
+        var message = "emptyImage".Equals(GetComponent<Image>().sprite.name) ? "ここにとうろくします。\nいいですか？" : "うわがきします。\nいいですか？";
         msg.GetComponent<MessageBoxManager>().Initialize_YesNo(message, ExecuteRegist, null);
     }
 
@@ -390,8 +388,7 @@ public class DressUpButtonManager : MonoBehaviour
     {
         var msg = Instantiate(DressUpManager.MessageBoxPrefab);
         saveNumber = "02";
-        var message = string.Empty;
-        message = "emptyImage".Equals(GetComponent<Image>().sprite.name) ? "ここにとうろくします。\nいいですか？" : "うわがきします。\nいいですか？";
+        var message = "emptyImage".Equals(GetComponent<Image>().sprite.name) ? "ここにとうろくします。\nいいですか？" : "うわがきします。\nいいですか？";
         msg.GetComponent<MessageBoxManager>().Initialize_YesNo(message, ExecuteRegist, null);
     }
 
@@ -399,8 +396,7 @@ public class DressUpButtonManager : MonoBehaviour
     {
         var msg = Instantiate(DressUpManager.MessageBoxPrefab);
         saveNumber = "03";
-        var message = string.Empty;
-        message = "emptyImage".Equals(GetComponent<Image>().sprite.name) ? "ここにとうろくします。\nいいですか？" : "うわがきします。\nいいですか？";
+        var message = "emptyImage".Equals(GetComponent<Image>().sprite.name) ? "ここにとうろくします。\nいいですか？" : "うわがきします。\nいいですか？";
         msg.GetComponent<MessageBoxManager>().Initialize_YesNo(message, ExecuteRegist, null);
     }
 
@@ -408,8 +404,7 @@ public class DressUpButtonManager : MonoBehaviour
     {
         var msg = Instantiate(DressUpManager.MessageBoxPrefab);
         saveNumber = "04";
-        var message = string.Empty;
-        message = "emptyImage".Equals(GetComponent<Image>().sprite.name) ? "ここにとうろくします。\nいいですか？" : "うわがきします。\nいいですか？";
+        var message = "emptyImage".Equals(GetComponent<Image>().sprite.name) ? "ここにとうろくします。\nいいですか？" : "うわがきします。\nいいですか？";
         msg.GetComponent<MessageBoxManager>().Initialize_YesNo(message, ExecuteRegist, null);
     }
 
@@ -481,7 +476,7 @@ public class DressUpButtonManager : MonoBehaviour
             button.Find("Button").GetComponent<Image>().enabled = activeFlg;
         }
 
-        DressUpManager.Canvas.Find("ItemList/Viewport/Content").transform.gameObject.SetActive(activeFlg);
+        DressUpManager.Canvas.Find("ItemList/Viewport/Content").gameObject.SetActive(activeFlg);
         DressUpManager.Canvas.Find("MenuBack").GetComponent<Image>().enabled = activeFlg;
         DressUpManager.Canvas.Find("DecideReturnButton").GetComponent<Image>().enabled = activeFlg;
         DressUpManager.Canvas.Find("MyAlbumButton").gameObject.SetActive(activeFlg);
@@ -502,22 +497,22 @@ public class DressUpButtonManager : MonoBehaviour
         // never ends.
         var fileName = "Images/favorite" + saveNumber + ".png";
         // 同名のファイルが存在する場合は削除
-        if (System.IO.File.Exists(Application.persistentDataPath + "/" + fileName))
+        if (File.Exists(Application.persistentDataPath + "/" + fileName))
         {
-            System.IO.File.Delete(Application.persistentDataPath + "/" + fileName);
+            File.Delete(Application.persistentDataPath + "/" + fileName);
         }
 
         // Captureの保存先
-        System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Application.persistentDataPath, "Images"));
+        Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Images"));
 
         // キャプチャを保存
         Application.CaptureScreenshot(fileName);
 
         // フルパスを作る
-        var fullPath = System.IO.Path.Combine(Application.persistentDataPath, fileName);
+        var fullPath = Path.Combine(Application.persistentDataPath, fileName);
 
         // ファイルが作成されるのを待つ
-        while (!System.IO.File.Exists(fullPath))
+        while (!File.Exists(fullPath))
         {
             yield return null;
         }
@@ -526,7 +521,7 @@ public class DressUpButtonManager : MonoBehaviour
         var favoriteData = new EquipData();
         // saveNumber is "01" to "04", so this yields 1 to 4, the same number ChangeFavorite reads
         // from the last character of the page name, e.g. "AlbumPage3" gives 3.
-        favoriteData.FavoriteIndex = int.Parse(saveNumber.ToString());
+        favoriteData.FavoriteIndex = int.Parse(saveNumber);
         favoriteData.EquipHair = GameInfo.EquipData.EquipHair;
         favoriteData.EquipTops = GameInfo.EquipData.EquipTops;
         favoriteData.EquipBottoms = GameInfo.EquipData.EquipBottoms;
@@ -569,19 +564,19 @@ public class DressUpButtonManager : MonoBehaviour
 
         if (saveNumber.Equals("01"))
         {
-            DressUpManager.Canvas.Find("MyAlbum/Content/AlbumPage1/CaptureImage").transform.GetComponent<Image>().sprite = spr;
+            DressUpManager.Canvas.Find("MyAlbum/Content/AlbumPage1/CaptureImage").GetComponent<Image>().sprite = spr;
         }
         else if (saveNumber.Equals("02"))
         {
-            DressUpManager.Canvas.Find("MyAlbum/Content/AlbumPage2/CaptureImage").transform.GetComponent<Image>().sprite = spr;
+            DressUpManager.Canvas.Find("MyAlbum/Content/AlbumPage2/CaptureImage").GetComponent<Image>().sprite = spr;
         }
         else if (saveNumber.Equals("03"))
         {
-            DressUpManager.Canvas.Find("MyAlbum/Content/AlbumPage3/CaptureImage").transform.GetComponent<Image>().sprite = spr;
+            DressUpManager.Canvas.Find("MyAlbum/Content/AlbumPage3/CaptureImage").GetComponent<Image>().sprite = spr;
         }
         else if (saveNumber.Equals("04"))
         {
-            DressUpManager.Canvas.Find("MyAlbum/Content/AlbumPage4/CaptureImage").transform.GetComponent<Image>().sprite = spr;
+            DressUpManager.Canvas.Find("MyAlbum/Content/AlbumPage4/CaptureImage").GetComponent<Image>().sprite = spr;
         }
 
         // The page button is enabled again so that the newly filled slot can be tapped to reapply

@@ -22,7 +22,7 @@ public class DressUpManager : MonoBehaviour {
     void Start () {
         MessageBoxPrefab = Resources.Load<GameObject>("Prefabs/MessageBox");
         Canvas = GameObject.Find("Canvas").transform;
-        ItemList = Canvas.Find("ItemList/Viewport/Content").transform;
+        ItemList = Canvas.Find("ItemList/Viewport/Content");
         // フラグ初期化
         ButtonPressFlg = false;
         AlbumPreviewFlg = false;
@@ -82,7 +82,7 @@ public class DressUpManager : MonoBehaviour {
     public static Animator PlaybackAnimation(GameObject gameObj, string animName, int pos, float start) {
         Animator anim = gameObj.GetComponent<Animator>();
         // pos is the playback speed (1 forward, -1 backward); start is normalized time.
-        anim.SetFloat("Speed", (float)pos);
+        anim.SetFloat("Speed", pos);
         anim.Play(Animator.StringToHash(animName), 0, start);
         return anim;
     }

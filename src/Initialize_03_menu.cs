@@ -66,7 +66,7 @@ public class Initialize_03_menu : MonoBehaviour
         if(GameInfo.UserData.showUnityAdButtonOK) {
             GameObject CanvasUi = GameObject.Find("Canvas");
             CanvasUi.transform.Find("PresentBtnUityAds").gameObject.SetActive(true);
-            CanvasUi.transform.Find("PresentBoardUnityAds/ShowAdButton").transform.GetComponent<Button>().enabled = true;
+            CanvasUi.transform.Find("PresentBoardUnityAds/ShowAdButton").GetComponent<Button>().enabled = true;
         }
         // Each state message shows once because the state is reset to 0 in the same frame.
         if(GameInfo.UserData.Stage_AdMovieState == 1){

@@ -49,7 +49,7 @@ public class Initialize_05_shopping : MonoBehaviour
         if(GameInfo.UserData.showUnityAdButtonOK) {
             GameObject CanvasUi = GameObject.Find("Canvas");
             CanvasUi.transform.Find("PresentBtnUityAds").gameObject.SetActive(true);
-            CanvasUi.transform.Find("PresentBoardUnityAds/ShowAdButton").transform.GetComponent<Button>().enabled = true;
+            CanvasUi.transform.Find("PresentBoardUnityAds/ShowAdButton").GetComponent<Button>().enabled = true;
         }
         if(GameInfo.UserData.Stage_AdMovieState == 1){
 

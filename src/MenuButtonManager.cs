@@ -239,7 +239,7 @@ public class MenuButtonManager : MonoBehaviour
         userInfoBoard.transform.SetParent(GameObject.Find("Canvas/SettingBoard/Objects").transform, false);
 
         // サポートコードを画面にセットする
-        userInfoBoard.transform.Find("UserNameInBox/UserID").gameObject.transform.GetComponent<Text>().text = "SupportCode:" + GameInfo.UserData.UserId.ToString("D8");
+        userInfoBoard.transform.Find("UserNameInBox/UserID").GetComponent<Text>().text = "SupportCode:" + GameInfo.UserData.UserId.ToString("D8");
     }
 
     /// <summary>
@@ -288,10 +288,9 @@ public class MenuButtonManager : MonoBehaviour
         {
             // IndexOf with a string argument uses culture-sensitive comparison in .NET. A keyword
             // that is an empty string matches every name.
-            int number = 0;
             // Full-width spaces, half-width spaces, CR and LF were removed above, so a name like
             // "a b" is checked as "ab", and that joined form is also what gets saved.
-            number = TmpName.IndexOf(tmpWord.Keyword);
+            int number = TmpName.IndexOf(tmpWord.Keyword);
             if (number != -1)
             {
                 // The first match ends the check, and the name is left unchanged.
@@ -327,7 +326,7 @@ public class MenuButtonManager : MonoBehaviour
         GameObject.Find("Canvas").transform.Find("SettingBoard/Objects/UserInfoBoard(Clone)/UserNameInBox/InputField").gameObject.SetActive(false);
 
         // 入力された名前に変更する
-        GameObject.Find("Canvas").transform.Find("SettingBoard/Objects/UserInfoBoard(Clone)/UserNameInBox/UserName").gameObject.transform.GetComponent<Text>().text = "なまえ  :  " + GameInfo.UserData.UserName;
+        GameObject.Find("Canvas").transform.Find("SettingBoard/Objects/UserInfoBoard(Clone)/UserNameInBox/UserName").GetComponent<Text>().text = "なまえ  :  " + GameInfo.UserData.UserName;
 
         // This deactivates the object holding this script, so the OK button must sit on its own
         // object, separate from the board's other handlers.

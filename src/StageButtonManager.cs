@@ -38,7 +38,7 @@ public class StageButtonManager : MonoBehaviour
             GameObject msgBox2 = Instantiate(Resources.Load("Prefabs/MessageBox")) as GameObject;
             // Only Yes is wired, to CancelEntry. The album is shown after cancelling, via
             // LoadAlbum.
-            msgBox2.GetComponent<MessageBoxManager>().Initialize_YesNo("※これまでのいいね！が\nなくなります。\nいいですか？", new UnityEngine.Events.UnityAction(CancelEntry), null);
+            msgBox2.GetComponent<MessageBoxManager>().Initialize_YesNo("※これまでのいいね！が\nなくなります。\nいいですか？", CancelEntry, null);
 
             // The flag skips the album display, so the entry UI waits for the confirmation.
             showMessageBox = true;
@@ -235,7 +235,7 @@ public class StageButtonManager : MonoBehaviour
         else
         {
             // AfterEntry reloads the rank, which hides the entry button once a rank exists.
-            msgBox.GetComponent<MessageBoxManager>().Initialize_OK("ランキングに\nさんかしました！", new UnityEngine.Events.UnityAction(AfterEntry));
+            msgBox.GetComponent<MessageBoxManager>().Initialize_OK("ランキングに\nさんかしました！", AfterEntry);
         }
         // The album closes after entry on both paths.
         GameObject.Find("Canvas").transform.Find("MyAlbum").gameObject.SetActive(false);
@@ -318,7 +318,7 @@ public class StageButtonManager : MonoBehaviour
         {
             // The refund message is shown before the jewels are added. Both happen in the same
             // frame.
-            msgBox.GetComponent<MessageBoxManager>().Initialize_OK("さんかをとりけしました。\n\nいいねのかずの\nジュエルをゲットしたよ", new UnityEngine.Events.UnityAction(AfterEntry));
+            msgBox.GetComponent<MessageBoxManager>().Initialize_OK("さんかをとりけしました。\n\nいいねのかずの\nジュエルをゲットしたよ", AfterEntry);
 
             // Each like is worth 100 jewels, so 7 likes give 700. The total is saved on the server.
             GameInfo.UserData.Juwel += reward * 100;
@@ -327,7 +327,7 @@ public class StageButtonManager : MonoBehaviour
         else
         {
             // The plain cancel message still calls AfterEntry, so the rank text updates.
-            msgBox.GetComponent<MessageBoxManager>().Initialize_OK("さんかをとりけしました。", new UnityEngine.Events.UnityAction(AfterEntry));
+            msgBox.GetComponent<MessageBoxManager>().Initialize_OK("さんかをとりけしました。", AfterEntry);
         }
 
         // The album is reloaded so the player can pick a photo and enter again right away.
@@ -389,9 +389,9 @@ public class StageButtonManager : MonoBehaviour
         GameObject infoBoard = GameObject.Find("Canvas").transform.Find("InfomationBoard_B").gameObject;
 
         // An empty rank shows as "未エントリー", otherwise as the rank followed by "位".
-        infoBoard.transform.Find("RankText").GetComponent<UnityEngine.UI.Text>().text = string.IsNullOrEmpty(GameInfo.MyRank) ? "未エントリー" : GameInfo.MyRank + " 位";
+        infoBoard.transform.Find("RankText").GetComponent<Text>().text = string.IsNullOrEmpty(GameInfo.MyRank) ? "未エントリー" : GameInfo.MyRank + " 位";
         // The like count shows only when a rank exists.
-        infoBoard.transform.Find("EvaluationText").GetComponent<UnityEngine.UI.Text>().text = string.IsNullOrEmpty(GameInfo.MyRank) ? string.Empty : "いいね！： " + GameInfo.MyVote;
+        infoBoard.transform.Find("EvaluationText").GetComponent<Text>().text = string.IsNullOrEmpty(GameInfo.MyRank) ? string.Empty : "いいね！： " + GameInfo.MyVote;
 
         // エントリーボタンを非表示にする
         if (!GameInfo.MyRank.Equals(string.Empty))

@@ -70,14 +70,14 @@ public class miniGameManager : MonoBehaviour
                     GameObject.Find("Canvas").transform.Find("Items/PrizeMount/Prize").GetComponent<RawImage>().enabled = false;
                     GameObject.Find("Canvas").transform.Find("Items/PrizeMount/JewelImage").GetComponent<RawImage>().enabled = true;
                     GameObject.Find("Canvas").transform.Find("Items/PrizeMount/JewelImage/JewelText").GetComponent<TextMeshProUGUI>().enabled = true;
-                    GameObject.Find("FieldObjects").transform.Find("goals/Jackpot").GetComponent<Text>().text = (3000).ToString();
+                    GameObject.Find("FieldObjects").transform.Find("goals/Jackpot").GetComponent<Text>().text = "3000";
                 }
                 else
                 {
                     GameObject.Find("Canvas").transform.Find("Items/PrizeMount/Prize").GetComponent<RawImage>().enabled = true;
                     GameObject.Find("Canvas").transform.Find("Items/PrizeMount/JewelImage").GetComponent<RawImage>().enabled = false;
                     GameObject.Find("Canvas").transform.Find("Items/PrizeMount/JewelImage/JewelText").GetComponent<TextMeshProUGUI>().enabled = false;
-                    GameObject.Find("FieldObjects").transform.Find("goals/Jackpot").GetComponent<Text>().text = (0).ToString();
+                    GameObject.Find("FieldObjects").transform.Find("goals/Jackpot").GetComponent<Text>().text = "0";
                 }
 
                 GameObject.Find("Canvas").transform.Find("bgFilter").GetComponent<Image>().enabled = false;
@@ -115,7 +115,7 @@ public class miniGameManager : MonoBehaviour
                 GameObject.Find("Canvas").transform.Find("Items/PrizeMount/Prize").GetComponent<RawImage>().enabled = false;
                 GameObject.Find("Canvas").transform.Find("Items/PrizeMount/JewelImage").GetComponent<RawImage>().enabled = true;
                 GameObject.Find("Canvas").transform.Find("Items/PrizeMount/JewelImage/JewelText").GetComponent<TextMeshProUGUI>().enabled = true;
-                GameObject.Find("FieldObjects").transform.Find("goals/Jackpot").GetComponent<Text>().text = (3000).ToString();
+                GameObject.Find("FieldObjects").transform.Find("goals/Jackpot").GetComponent<Text>().text = "3000";
                 GameObject.Find("Canvas").transform.Find("bgFilter").GetComponent<Image>().enabled = false;
             }         
         }
@@ -249,14 +249,14 @@ public class miniGameManager : MonoBehaviour
 
             //探す印
             GameObject PrizeViewBox = Instantiate((GameObject)Resources.Load("Prefabs/PrizeSelectBox"));
-            PrizeViewBox.transform.Find("Message/PrizeView").GetComponent<RawImage>().texture = (Texture)AssetBundleManager.Instance.GetTextureFromAssetBundle("icon_" + PrizeData.ItemType + PrizeData.ItemId);
+            PrizeViewBox.transform.Find("Message/PrizeView").GetComponent<RawImage>().texture = AssetBundleManager.Instance.GetTextureFromAssetBundle("icon_" + PrizeData.ItemType + PrizeData.ItemId);
             PrizeViewBox.GetComponent<MessageBoxManager>().Initialize_OK("It's a per-item！", null);
 
             GameObject.Find("Canvas").transform.Find("Items/PrizeMount/Prize").GetComponent<RawImage>().enabled = true;
             GameObject.Find("Canvas").transform.Find("Items/PrizeMount/JewelImage").GetComponent<RawImage>().enabled = false;
             GameObject.Find("Canvas").transform.Find("Items/PrizeMount/JewelImage/JewelText").GetComponent<TextMeshProUGUI>().enabled = false;
 
-            GameObject.Find("FieldObjects").transform.Find("goals/Jackpot").GetComponent<Text>().text = (0).ToString();
+            GameObject.Find("FieldObjects").transform.Find("goals/Jackpot").GetComponent<Text>().text = "0";
 
             GameObject.Find("Canvas").transform.Find("bgFilter").GetComponent<Image>().enabled = false;
             
