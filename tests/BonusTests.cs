@@ -5,11 +5,11 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J15 login bonus roulette, J16 rewarded ad.</summary>
+/// <summary>Login bonus roulette, rewarded ad.</summary>
 public class BonusTests : GameTest
 {
     [Fact]
-    public void J15_RouletteStopsAndPaysTheSliceUnderIt()
+    public void RouletteStopsAndPaysTheSliceUnderIt()
     {
         Managers();
         Player();
@@ -42,7 +42,7 @@ public class BonusTests : GameTest
     [Theory]
     [InlineData("03_menu")]
     [InlineData("05_shopping")]
-    public void J16_RewardedAdButtonAndResults(string scene)
+    public void RewardedAdButtonAndResults(string scene)
     {
         Managers();
         Player();

@@ -5,11 +5,11 @@ using UnityEngine.UI;
 using TMPro;
 using Xunit;
 
-/// <summary>J18 player HUD, J19 review box, J20 decorations, J21 background.</summary>
+/// <summary>Player HUD, review box, decorations, background.</summary>
 public class DecorationTests : GameTest
 {
     [Fact]
-    public void J18_HudShowsNameLevelBarAndAnimatedStars()
+    public void HudShowsNameLevelBarAndAnimatedStars()
     {
         Managers();
         Player();
@@ -51,7 +51,7 @@ public class DecorationTests : GameTest
     [Theory]
     [InlineData("ReviewOkButton", "ok")]
     [InlineData("NoButton", "no")]
-    public void J19_ReviewBoxRunsThePressedActionThenCloses(string button, string expected)
+    public void ReviewBoxRunsThePressedActionThenCloses(string button, string expected)
     {
         var box = ReviewBox();
         box.MessageChange();
@@ -68,7 +68,7 @@ public class DecorationTests : GameTest
     }
 
     [Fact]
-    public void J20_EndEffectDropsWithABounce()
+    public void EndEffectDropsWithABounce()
     {
         var effect = Add<EndEffect>("Logo");
         Frames(30);
@@ -81,7 +81,7 @@ public class DecorationTests : GameTest
     }
 
     [Fact]
-    public void J20_StarsSpinByScene()
+    public void StarsSpinByScene()
     {
         var right = Add<StarRotation>("right_star").transform;
         var left = Add<StarRotation>("left_star").transform;
@@ -102,7 +102,7 @@ public class DecorationTests : GameTest
     }
 
     [Fact]
-    public void J20_BonusOutlineBlinks()
+    public void BonusOutlineBlinks()
     {
         var bonus = Add<JuwelUpBonusManager>("Bonus");
         bonus.BonusCount = bonus.gameObject.AddComponent<TextMeshProUGUI>();
@@ -113,7 +113,7 @@ public class DecorationTests : GameTest
     }
 
     [Fact]
-    public void J20_ParticleAndMemoryReceiver()
+    public void ParticleAndMemoryReceiver()
     {
         var star = Obj("Particle");
         star.SetActive(false);
@@ -134,7 +134,7 @@ public class DecorationTests : GameTest
     }
 
     [Fact]
-    public void J21_SetBackGroundShowsTheImage()
+    public void SetBackGroundShowsTheImage()
     {
         Add<SpriteRenderer>(GameInfo.BackGroundName);
         GameInfo.SetBackGround("bg_03");

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J8 dress-up and J9 album, on the objects of 04_dressup.</summary>
+/// <summary>Dress-up and album, on the objects of 04_dressup.</summary>
 public class DressUpTests : GameTest
 {
     static readonly string[] PartButtons = { "Hair", "Onepiece", "Tops", "Bottoms", "Socks", "Shoes", "Eye", "Glasses" };
@@ -58,7 +58,7 @@ public class DressUpTests : GameTest
     static Transform Content => Find("Canvas/ItemList/Viewport/Content").transform;
 
     [Fact]
-    public void J8_PickAnOwnedItemAndSaveTheOutfit()
+    public void PickAnOwnedItemAndSaveTheOutfit()
     {
         DressUpScene();
         Assert.False(FindAny("PlayerCanvas/STAR/ChargesButton").activeSelf);
@@ -142,7 +142,7 @@ public class DressUpTests : GameTest
     }
 
     [Fact]
-    public void J9_AlbumPagesKeepOneOutfitEach()
+    public void AlbumPagesKeepOneOutfitEach()
     {
         DressUpScene();
         var albumButton = Button("Canvas/MyAlbumButton");

@@ -6,11 +6,11 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J3 background, J4 settings and sound, J5 player name, J6 contact, J7 navigation, J17 debug menu.</summary>
+/// <summary>Background, settings and sound, player name, contact, navigation, debug menu.</summary>
 public class MenuTests : GameTest
 {
     [Fact]
-    public void J3_BackgroundCyclesAndShowsAgainAfterARestart()
+    public void BackgroundCyclesAndShowsAgainAfterARestart()
     {
         var menu = StartMenu();
         var seen = new List<string>();
@@ -28,7 +28,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J4_SettingsBoardAndSound()
+    public void SettingsBoardAndSound()
     {
         var menu = StartMenu();
         var bgm = AudioManager.Instance.GetComponent<AudioSource>();
@@ -63,7 +63,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J5_PlayerNameIsCheckedAndSaved()
+    public void PlayerNameIsCheckedAndSaved()
     {
         var menu = StartMenu();
         var prefab = Resources.AddPrefab("Prefabs/UserInfoBoard");
@@ -110,7 +110,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J6_ContactMailAndReview()
+    public void ContactMailAndReview()
     {
         var menu = StartMenu();
         Add<TMPro.TextMeshProUGUI>("ComplaintInBox/ComplaintButtonList/ComplaintText", Resources.AddPrefab("Prefabs/ComplaintBoard"));
@@ -143,7 +143,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J7_MenuButtonsGoToTheirScenes()
+    public void MenuButtonsGoToTheirScenes()
     {
         var menu = StartMenu();
         void Go(Action<MenuButtonManager> press, string scene)
@@ -172,7 +172,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J17_DebugMenu()
+    public void DebugMenu()
     {
         StartMenu();
         SaveData.SetInt(SaveKey.BgmSetting, 1);

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J14 mini game: prize draw, start, flip, goals, falling out, running out of stars.</summary>
+/// <summary>Mini game: prize draw, start, flip, goals, falling out, running out of stars.</summary>
 public class MiniGameTests : GameTest
 {
     static miniGameManager Game => Find("GameManager").GetComponent<miniGameManager>();
@@ -61,7 +61,7 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
-    public void J14_PlayARoundForJewelsAndThePrize()
+    public void PlayARoundForJewelsAndThePrize()
     {
         MiniGame();
         Assert.Contains("AdfurikunUtility.hideBannerAd 0", Debug.Messages);

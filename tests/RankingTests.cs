@@ -4,11 +4,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J13 ranking entry.</summary>
+/// <summary>Ranking entry.</summary>
 public class RankingTests : GameTest
 {
     [Fact]
-    public void J13_EnterShowRankCancelWithRefund()
+    public void EnterShowRankCancelWithRefund()
     {
         Managers();
         Player();

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J10 shopping street, J11 store, J12 jewel packs.</summary>
+/// <summary>Shopping street, store, jewel packs.</summary>
 public class ShopTests : GameTest
 {
     static void Street()
@@ -18,7 +18,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J10_StreetShowsTheStoreAndItsButtonsLeadOn()
+    public void StreetShowsTheStoreAndItsButtonsLeadOn()
     {
         Managers();
         Player();
@@ -66,7 +66,7 @@ public class ShopTests : GameTest
     [Theory]
     [InlineData(1, "hair", 0.0025f)]
     [InlineData(8, "eye", 0.005f)]
-    public void J11_StoreListsTheLineupAndMarksOwnedItems(int store, string type, float scale)
+    public void StoreListsTheLineupAndMarksOwnedItems(int store, string type, float scale)
     {
         Managers();
         Player();
@@ -112,7 +112,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J12_JewelPackRows()
+    public void JewelPackRows()
     {
         var row = Resources.AddPrefab("Prefabs/ProductInfo");
         Add<ChargesButtonManager>("ConfirmButton", row);

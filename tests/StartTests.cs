@@ -3,11 +3,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J1 start, J2 daily login bonus, and the server-down error path.</summary>
+/// <summary>Start, daily login bonus, and the server-down error path.</summary>
 public class StartTests : GameTest
 {
     [Fact]
-    public void J1_StartRegistersThenReloadsTheSamePlayer()
+    public void StartRegistersThenReloadsTheSamePlayer()
     {
         SaveData.SetClass(SaveKey.EquipData, new EquipData { EquipHair = "0003" });
         SaveData.SetInt(SaveKey.BgmSetting, 1);
@@ -36,7 +36,7 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void J2_LoginBonusOncePerDay()
+    public void LoginBonusOncePerDay()
     {
         StartGame();
         Assert.Equal("Today's login bonus!\n10 STARS GET！", BoxText());
