@@ -175,11 +175,11 @@ public class miniGameManager : MonoBehaviour
         {
             weight[i] = pData.PrizeList[i].ItemWeight;
         }
-        int PrizeCount = WeightedPick(weight);
-        string PickUpItemType = pData.PrizeList[PrizeCount].ItemType;
+        int prizeIndex = WeightedPick(weight);
+        string PickUpItemType = pData.PrizeList[prizeIndex].ItemType;
         yield return StartCoroutine("GetExistingItemList",PickUpItemType);
         // The chosen type is removed, so a later pick from this same pData cannot repeat it.
-        pData.PrizeList.RemoveAt(PrizeCount);
+        pData.PrizeList.RemoveAt(prizeIndex);
         PrizeItemList = workList;
     }
 
@@ -215,31 +215,31 @@ public class miniGameManager : MonoBehaviour
     /// Returns an index with probability weight / total. Worked example with 3, 2, 2, 1: total 8,
     /// and a roll of 4 skips index 0 (4 &gt;= 3), leaving 1. Since 1 &lt; 2, index 1 is picked.
     /// </summary>
-    private int WeightedPick(int[] Items)
+    private int WeightedPick(int[] weights)
     {
         int total = 0;
-        int Item_count = 0;
-        for (int i = 0; i < Items.Length; i++)
+        int pickedIndex = 0;
+        for (int i = 0; i < weights.Length; i++)
         {
-            total += Items[i];
+            total += weights[i];
         }
         // The upper bound is exclusive, so the roll stays below total. With a total of 0 the roll
         // is 0 and index 0 is returned.
         int rndPick = UnityEngine.Random.Range(0, total);
-        for (int i = 0; i < Items.Length; i++)
+        for (int i = 0; i < weights.Length; i++)
         {
-            if (rndPick < Items[i])
+            if (rndPick < weights[i])
             {
-                Item_count = i;
+                pickedIndex = i;
                 break;
             }
             else
             {
-                rndPick -= Items[i];
+                rndPick -= weights[i];
             }
         }
 
-        return Item_count;
+        return pickedIndex;
     }
 
     private void SetPrizeSprite(ItemData PrizeData) {
@@ -400,9 +400,9 @@ public class bPrizeData
 
     }
 
-    public bPrizeData(string itemName, int itemWeight)
+    public bPrizeData(string itemType, int itemWeight)
     {
-        this.ItemType = itemName;
+        this.ItemType = itemType;
         this.ItemWeight = itemWeight;
     }
 }
