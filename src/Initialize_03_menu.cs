@@ -85,7 +85,6 @@ public class Initialize_03_menu : MonoBehaviour
                 "Looking at the CM to the end\n"+"GET BONUS☆\n"
             );
             GameInfo.UserData.Stage_AdMovieState = 0;
-        }else{
         }
     }
 

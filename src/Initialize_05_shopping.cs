@@ -67,7 +67,6 @@ public class Initialize_05_shopping : MonoBehaviour
                 "Looking at the CM to the end\n"+"GET BONUS☆\n"
             );
             GameInfo.UserData.Stage_AdMovieState = 0;
-        }else{
         }
 
     }

@@ -132,10 +132,6 @@ public class Initialize_06_store : MonoBehaviour
                 {
                     linenap.transform.Find("SoldOutFilter").gameObject.SetActive(false);
                 }
-                else
-                {
-
-                }
             }
 
             // 値段を設定する
