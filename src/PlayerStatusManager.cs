@@ -17,8 +17,8 @@ public class PlayerStatusManager : MonoBehaviour {
             transform.Find("ExpBar").GetComponent<Image>().fillAmount = 1.0f - (float)(GameInfo.ExpList[GameInfo.UserData.StudyLevel] - GameInfo.UserData.StudyPoint) / (float)(GameInfo.ExpList[GameInfo.UserData.StudyLevel] - GameInfo.ExpList[GameInfo.UserData.StudyLevel - 1]);
         } else {
             // At level 100 the bar fills from 50000 to 51000 points.
-            int Slvup = 50000 + GameInfo.UserData.StudyLevel * 10;
-            transform.Find("ExpBar").GetComponent<Image>().fillAmount = 1.0f - (float)(Slvup - GameInfo.UserData.StudyPoint) / (float)(GameInfo.UserData.StudyLevel * 10);
+            int levelUpPoint = 50000 + GameInfo.UserData.StudyLevel * 10;
+            transform.Find("ExpBar").GetComponent<Image>().fillAmount = 1.0f - (float)(levelUpPoint - GameInfo.UserData.StudyPoint) / (float)(GameInfo.UserData.StudyLevel * 10);
         }
     }
 }

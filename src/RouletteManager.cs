@@ -89,9 +89,9 @@ public class RouletteManager : MonoBehaviour
 
         // Walks the slices in child order and adds up their angles until the total passes the
         // wheel's z angle. pos is the slice index under that angle.
-        foreach (Transform oneEleImage in this.transform)
+        foreach (Transform slice in this.transform)
         {
-            param += Mathf.FloorToInt(oneEleImage.GetComponent<Image>().fillAmount * 360f);
+            param += Mathf.FloorToInt(slice.GetComponent<Image>().fillAmount * 360f);
             if (rotate < param) { break; }
             pos++;
         }
